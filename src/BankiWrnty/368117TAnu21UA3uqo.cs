@@ -1,0 +1,10 @@
+using System.CodeDom.Compiler;
+using System.Runtime.Remoting.Messaging;
+using System.Web.Services;
+using Dalnerix.LORDAVEL.Internet.BankiWrnty;
+
+namespace Dalnerix.LORDAVEL.Internet.BankiWrnty
+{
+	[GeneratedCode("System.Web.Services", "4.8.4084.0")]
+	public delegate void PobierzDaneSlownikoweCompletedEventHandler(object sender, PobierzDaneSlownikoweCompletedEventArgs e);
+}

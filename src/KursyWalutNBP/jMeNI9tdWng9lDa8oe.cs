@@ -1,0 +1,11 @@
+using Dalnerix.LORDAVEL.Internet;
+using Dalnerix.LORDAVEL.Internet.pl.gov.mf.e_deklaracje.bramka;
+using System.CodeDom.Compiler;
+using System.Runtime.Remoting.Messaging;
+using System.Web.Services;
+
+namespace Dalnerix.LORDAVEL.Internet.KursyWalutNBP
+{
+	[GeneratedCode("System.Web.Services", "4.8.4084.0")]
+	public delegate void PobierzKursyZDniaCompletedEventHandler(object sender, PobierzKursyZDniaCompletedEventArgs e);
+}

@@ -1,0 +1,7 @@
+using System.CodeDom.Compiler;
+
+namespace Dalnerix.LORDAVEL.Internet.KursyWalutNBPWarranty
+{
+	[GeneratedCode("System.Web.Services", "4.8.4084.0")]
+	public delegate void PobierzKursyZDniaCompletedEventHandler(object sender, PobierzKursyZDniaCompletedEventArgs e);
+}

@@ -1,0 +1,204 @@
+using System;
+using System.Linq;
+using Dalnerix.LORDAVEL.Internet.VIES_Service;
+using System.Runtime.InteropServices;
+using TelleNor;
+using Dalnerix.LORDAVEL.Internet.Web;
+using Dalnerix.LORDAVEL.Internet.Utils;
+using System.Text.RegularExpressions;
+
+namespace Dalnerix.LORDAVEL.Internet
+{
+    [ClassInterface(ClassInterfaceType.None), Guid("1DB287E5-EC6C-47B1-87E2-1FEFD7E68B45"),
+    ProgId("CALREBEX.XLXLAktualizacje.VIES.2022.0")]
+    public class VIES : IXLVIES
+    {
+        private string m_cntName;
+        private string m_cntAdress;
+        private DateTime m_queryDate;
+        private bool m_valid;
+        private string m_requestIdentifier;
+        private string m_soapError;
+        private string m_countryCode;
+
+
+
+        public string CntName { get { return m_cntName; } }
+        public string CntAdress
+        {
+            get
+            {
+                string postalCodePattern = (string)PostalCodeFormats.GetPattern(m_countryCode);
+                if (String.IsNullOrEmpty(postalCodePattern)) return m_cntAdress;
+
+                // Optional whitespace is allowed around the pattern, so a postal code with spaces
+                // before or after it on the last line still matches.
+                Regex r = new Regex("\\s*" + postalCodePattern + "\\s*");
+                // Splits on both CRLF and a bare LF, so addresses with either line ending come
+                // apart into lines. Split never returns an empty array, so lines[lines.Length - 1]
+                // always exists, even for an empty address.
+                String[] lines = (m_cntAdress ?? "").Split(new string[] { Environment.NewLine, "\n" }, StringSplitOptions.None);
+                Match m = r.Match(lines[lines.Length - 1]);
+                if (m.Success)
+                {
+                    // Drops the last line and appends only group 1 of the match. That group comes
+                    // from the postal-code pattern itself, so the result depends on how that
+                    // pattern groups its parts.
+                    return String.Join(Environment.NewLine, lines.Take(Math.Max(0, lines.Length - 1))) + m.Groups[1];
+                }
+
+                return m_cntAdress ?? String.Empty;
+            }
+        }
+        public int RequestDate { get { return Utils.Clarion.DateTimeNaDataClarion(m_queryDate); } }
+        public byte VatNumberState
+        {
+            get
+            {
+                if (m_valid) return 1;
+                return 0;
+            }
+        }
+        public string RequestIdentifier { get { return m_requestIdentifier; } }
+        public string ErrorMessage
+        {
+            get
+            {
+                // When m_soapError is null, a fixed marker is returned. The constructor sets it to
+                // an empty string, so an empty string means no service fault was recorded.
+                return m_soapError ?? "WlasneBledy";
+            }
+        }
+        public string CntPostalCode
+        {
+            get
+            {
+                string postalCodePattern = (string)PostalCodeFormats.GetPattern(m_countryCode);
+				if (String.IsNullOrEmpty(postalCodePattern)) return String.Empty;
+
+                Regex r = new Regex("(" + postalCodePattern + ")");
+				String[] lines = (m_cntAdress ?? "").Split(new string [] { Environment.NewLine, "\n" }, StringSplitOptions.None);
+                // The last address line is tried first, since the postal code normally sits there.
+                // If that fails, the whole address is searched.
+                Match m = r.Match(lines[lines.Length - 1]);
+                if (!m.Success)
+                {
+                    m = r.Match(m_cntAdress ?? "");
+                }
+                if (m.Success)
+                {
+                    return m.Groups[1].Value;
+                }
+
+                return String.Empty;
+            }
+        }
+        public string CntCity
+        {
+            get
+            {
+                var postalCodePattern = (string)PostalCodeFormats.GetPattern(m_countryCode);
+				if (String.IsNullOrEmpty(postalCodePattern)) return String.Empty;
+
+                Regex r = new Regex(postalCodePattern + " .*");
+				String[] lines = (m_cntAdress ?? "").Split(new string [] { Environment.NewLine, "\n" }, StringSplitOptions.None);
+                Match m = r.Match(lines[lines.Length - 1]);
+                if (!m.Success)
+                {
+                    m = r.Match(m_cntAdress ?? "");
+                }
+                if (m.Success && m.Groups.Count > 0)
+                {
+                    // Returns the last group of the match. When the pattern has no groups of its
+                    // own, that is group 0, the full "code city" text, not the city alone.
+                    var city = m.Groups[m.Groups.Count - 1].Value;
+                    return city;
+                }
+
+                return String.Empty;
+            }
+        }
+
+        public VIES()
+        {
+            
+            m_cntName = String.Empty;
+            m_cntAdress = String.Empty;
+            // The query date starts as the construction time, so RequestDate has a value before
+            // any request is made.
+            m_queryDate = DateTime.Now;
+            m_requestIdentifier = String.Empty;
+            m_soapError = String.Empty;
+            m_countryCode = String.Empty;
+        }
+
+		/// <summary>
+		/// Przycina białe znaki na początku i końcu adresu oraz nazwy kontrahenta.
+		/// </summary>
+		private void TrimEmptyLinesAtTheEnd()
+		{
+			m_cntAdress = m_cntAdress?.Trim();
+			m_cntName = m_cntName?.Trim();
+		}
+
+		/// <summary>
+		/// Sprawdza czy podane kod kraju i numer identyfikacyjny zawierają choć jeden znak.
+		/// </summary>
+		private bool NonemptyArguments(ref string countryCode, ref string vatNumber)
+		{
+			if (vatNumber == null)
+				return false;
+
+			// Spaces and hyphens are removed before the emptiness check, so input like "-  -"
+			// counts as empty.
+			vatNumber = vatNumber.Replace(" ", "").Replace("-", "");
+
+			if (vatNumber.Length == 0)
+				return false;
+
+			// A null or blank country code falls back to "PL". A non-blank code is left as given,
+			// surrounding whitespace included.
+			if (countryCode == null)
+			{
+				countryCode = "PL";
+				return true;
+			}
+
+			if (countryCode.Trim().Length == 0)
+			{
+				countryCode = "PL";
+			}
+			
+			return true;
+		}
+
+
+
+        private void HandleException(Exception ex)
+        {
+            // Fault text is compared in upper case, so lower- or mixed-case fault codes still map
+            // to the same message. The original ex.Message is kept in the appended detail.
+            string msg = ex.Message.ToUpper();
+            switch( msg )
+            {
+                case "INVALID_INPUT": m_soapError = "Błedny parametr wejściowy!";
+                    break;
+                case "SERVICE_UNAVAILABLE": m_soapError = "Wewnętrzny błąd serwera!";
+                    break;
+                case "MS_UNAVAILABLE": m_soapError = "Kraj nieobsługiwany! (" + ex.Message + ")";
+                    break;
+                case "TIMEOUT": m_soapError = "Przekroczono czas oczekiwania na odpowiedź. Spróbuj ponownie później.";
+                    break;
+                case "SERVER_BUSY": m_soapError = "Wewnętrzny błąd aplikacji! (" + ex.Message + ")";
+                    break;
+                case "GLOBAL_MAX_CONCURRENT_REQ": m_soapError = "Limit wejściowy został przekroczony! (" + ex.Message + ")";
+                    break;
+                case "MS_MAX_CONCURRENT_REQ": m_soapError = "Niewłaściwy format danych! (" + ex.Message + ")";
+                    break;
+                default:
+                    m_soapError = "Nieznany błąd! " + ex.Message;
+                    break;
+            }
+        }
+    }
+}

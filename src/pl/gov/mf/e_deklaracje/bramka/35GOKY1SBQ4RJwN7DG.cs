@@ -1,0 +1,10 @@
+using System.CodeDom.Compiler;
+using System.Runtime.Remoting.Messaging;
+using System.Web.Services;
+using Dalnerix.LORDAVEL.Internet.KursyWalutNBP;
+
+namespace Dalnerix.LORDAVEL.Internet.pl.gov.mf.e_deklaracje.bramka
+{
+	[GeneratedCode("System.Web.Services", "4.8.4084.0")]
+	public delegate void sendDocumentCompletedEventHandler(object sender, sendDocumentCompletedEventArgs e);
+}
