@@ -1,9 +1,6 @@
 using System;
 using System.IO;
 using System.Text;
-using Dalnerix.LORDAVEL.Xml;
-using Dalnerix.LORDAVEL.Params;
-using Dalnerix.LORDAVEL.Calrebex;
 using System.Runtime.InteropServices;
 using System.Linq;
 using System.Windows.Forms;

@@ -19,7 +19,7 @@ namespace Dalnerix.LORDAVEL.Internet
     /// </summary>
     [Guid("650ee3be-4c73-4759-82f6-7e9f5c401498")]
     [ClassInterface(ClassInterfaceType.None), ProgId("CALREBEX.SENT.2022.0")]
-    public class SENT: TelleNorClient
+    public class SENT: Sent.ISent
     {
         private string m4_Komunikat_bledu;
         private string m13_NUMER_SENT;

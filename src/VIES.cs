@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
-using Dalnerix.LORDAVEL.Internet.VIES_Service;
+using Dalnerix.LORDAVEL.Internet.VATInformationExchangeSystem;
 using System.Runtime.InteropServices;
-using TelleNor;
-using Dalnerix.LORDAVEL.Internet.Web;
 using Dalnerix.LORDAVEL.Internet.Utils;
 using System.Text.RegularExpressions;
 
@@ -28,7 +26,7 @@ namespace Dalnerix.LORDAVEL.Internet
         {
             get
             {
-                string postalCodePattern = (string)PostalCodeFormats.GetPattern(m_countryCode);
+                string postalCodePattern = Resolvers.StringResolver.Resolve(m_countryCode);
                 if (String.IsNullOrEmpty(postalCodePattern)) return m_cntAdress;
 
                 // Optional whitespace is allowed around the pattern, so a postal code with spaces
@@ -73,7 +71,7 @@ namespace Dalnerix.LORDAVEL.Internet
         {
             get
             {
-                string postalCodePattern = (string)PostalCodeFormats.GetPattern(m_countryCode);
+                string postalCodePattern = Resolvers.StringResolver.Resolve(m_countryCode);
 				if (String.IsNullOrEmpty(postalCodePattern)) return String.Empty;
 
                 Regex r = new Regex("(" + postalCodePattern + ")");
@@ -97,7 +95,7 @@ namespace Dalnerix.LORDAVEL.Internet
         {
             get
             {
-                var postalCodePattern = (string)PostalCodeFormats.GetPattern(m_countryCode);
+                var postalCodePattern = Resolvers.StringResolver.Resolve(m_countryCode);
 				if (String.IsNullOrEmpty(postalCodePattern)) return String.Empty;
 
                 Regex r = new Regex(postalCodePattern + " .*");
@@ -173,6 +171,16 @@ namespace Dalnerix.LORDAVEL.Internet
 		}
 
 
+
+        public byte CheckVatNumber(string countryCode, string vatNumber)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte CheckVatApproxNumber(string countryCode, string vatNumber, string requesterCountryCode, string requesterVatNumber)
+        {
+            throw new NotSupportedException();
+        }
 
         private void HandleException(Exception ex)
         {

@@ -223,7 +223,7 @@ namespace Resolvers
         /// </summary>
         internal static object GetString(int e)
         {
-            return StringSource.vnVCaZQM9lPwRl20fM.kbv0HsOwbY(e);
+            return ByU4gPI9Pm9XNKubhI.vnVCaZQM9lPwRl20fM.kbv0HsOwbY(e);
         }
 
         /// <summary>

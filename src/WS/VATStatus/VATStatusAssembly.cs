@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Dalnerix.LORDAVEL.Internet.WS.Common.Exception;
 using Dalnerix.LORDAVEL.Internet.WS.Common.Logic.Download;
 using Dalnerix.LORDAVEL.Internet.WS.Common.Logic.Download.Validator;
-using Dalnerix.LORDAVEL.Internet.WS.Common.Logic.Zip;
 
 namespace Dalnerix.LORDAVEL.Internet.WS.VATStatus
 {

@@ -5,7 +5,7 @@ using Dalnerix.LORDAVEL.Internet.WS.Common.Result;
 namespace Dalnerix.LORDAVEL.Internet.WS.Common.Exception
 {
   /// <summary>
-  /// ValidationStatus is never set by these constructors, so callers assign it after construction.
+  /// ValidationStatus is set by the constructor that takes the validation result; the others leave it null.
   /// </summary>
   public class DownloadVatStatusException : System.Exception
   {
@@ -26,6 +26,12 @@ namespace Dalnerix.LORDAVEL.Internet.WS.Common.Exception
     public DownloadVatStatusException()
     {
      
+    }
+
+    public DownloadVatStatusException(ResultEx validationStatus)
+        : base(validationStatus.Message)
+    {
+      ValidationStatus = validationStatus;
     }
 
 

@@ -72,6 +72,13 @@ namespace Dalnerix.LORDAVEL.Internet.WS.Common.Model
 			Name = name;
 		}
 
+		public Assembly(int type, string name, string version, byte[] data)
+			: this(type, name)
+		{
+			Version = version;
+			Data = data;
+		}
+
 		/// <summary>
 		/// Loads from the raw bytes in Data into the current domain.
 		/// </summary>
