@@ -21,7 +21,7 @@ namespace Dalnerix.LORDAVEL.Internet.WS.Common
 
 		public OleDBAdapter(string ConnectionString)
 		{
-			OleDbConnectionStringBuilder builder = new OleDbConnectionStringBuilder(ConnectionString);
+			DbConnectionStringBuilder builder = new DbConnectionStringBuilder { ConnectionString = ConnectionString };
 			// The PostgreSQL check is a case-insensitive substring match on the whole connection
 			// string; anything without it goes through OLE DB.
 			if (!ConnectionString.ToUpper().Contains("PostgreSQL".ToUpper()))
