@@ -66,7 +66,14 @@ namespace StandInServer
 			}
 			catch (Exception e)
 			{
-				Odpowiedz(context, 500, "text/plain", e.ToString());
+				// A response that the listener closed already (Mono answers 411 itself) can't take the error.
+				try
+				{
+					Odpowiedz(context, 500, "text/plain", e.ToString());
+				}
+				catch (Exception)
+				{
+				}
 			}
 		}
 
