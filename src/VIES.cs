@@ -174,12 +174,62 @@ namespace Dalnerix.LORDAVEL.Internet
 
         public byte CheckVatNumber(string countryCode, string vatNumber)
         {
-            throw new NotSupportedException();
+            if (!NonemptyArguments(ref countryCode, ref vatNumber))
+            {
+                m_soapError = null;
+                return 1;
+            }
+
+            try
+            {
+                using (checkVatService service = new checkVatService())
+                {
+                    m_queryDate = service.checkVat(ref countryCode, ref vatNumber, out m_valid, out m_cntName, out m_cntAdress);
+                }
+                m_countryCode = countryCode;
+                m_requestIdentifier = String.Empty;
+                m_soapError = String.Empty;
+                TrimEmptyLinesAtTheEnd();
+                return 0;
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+                return 2;
+            }
         }
 
         public byte CheckVatApproxNumber(string countryCode, string vatNumber, string requesterCountryCode, string requesterVatNumber)
         {
-            throw new NotSupportedException();
+            if (!NonemptyArguments(ref countryCode, ref vatNumber))
+            {
+                m_soapError = null;
+                return 1;
+            }
+
+            try
+            {
+                string traderCompanyType = null, traderStreet = null, traderPostcode = null, traderCity = null;
+                matchCode nameMatch, companyTypeMatch, streetMatch, postcodeMatch, cityMatch;
+                bool nameMatchSpecified, companyTypeMatchSpecified, streetMatchSpecified, postcodeMatchSpecified, cityMatchSpecified;
+                m_cntName = null;
+                using (checkVatService service = new checkVatService())
+                {
+                    m_queryDate = service.checkVatApprox(ref countryCode, ref vatNumber, ref m_cntName, ref traderCompanyType, ref traderStreet, ref traderPostcode, ref traderCity,
+                        requesterCountryCode, requesterVatNumber, out m_valid, out m_cntAdress,
+                        out nameMatch, out nameMatchSpecified, out companyTypeMatch, out companyTypeMatchSpecified, out streetMatch, out streetMatchSpecified,
+                        out postcodeMatch, out postcodeMatchSpecified, out cityMatch, out cityMatchSpecified, out m_requestIdentifier);
+                }
+                m_countryCode = countryCode;
+                m_soapError = String.Empty;
+                TrimEmptyLinesAtTheEnd();
+                return 0;
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+                return 2;
+            }
         }
 
         private void HandleException(Exception ex)
