@@ -98,6 +98,7 @@ namespace Dalnerix.LORDAVEL.Internet
                 KursyWalutNBP.KursyWalutNBPEx webService = new Dalnerix.LORDAVEL.Internet.KursyWalutNBP.KursyWalutNBPEx();
                 {
                     webService.Credentials = System.Net.CredentialCache.DefaultCredentials;
+                    webService.Url = mWebServiceURL;
                     // The average table and the buying/selling table are requested under different
                     // codes; buying and selling both read the same table.
                     string tableCode = type == RatesType.average ? Resources.ADKodWalutyEuro : Resources.ADKodTabeliKupnaSprzedazy;
