@@ -176,7 +176,7 @@ namespace Dalnerix.LORDAVEL.Internet.WS.VATStatus
                 // exceptions thrown outside the delegate, such as those from LoadVatStatusLibrary.
                 result = (byte)RunWithTimeout(delegate
                 {
-                    return vatStatusChecker.GetType().GetMethod("CheckStatus").Invoke(vatStatusChecker, new object[] { nip });
+                    return vatStatusChecker.GetType().GetMethod("CheckStatus", new[] { typeof(string) }).Invoke(vatStatusChecker, new object[] { nip });
                 }, 10);
                 ReadStatusFromLibrary();
             }
@@ -223,7 +223,7 @@ namespace Dalnerix.LORDAVEL.Internet.WS.VATStatus
                     LoadVatStatusLibrary();
                 result = (byte)RunWithTimeout(delegate
                 {
-                    return vatStatusChecker.GetType().GetMethod("CheckStatus").Invoke(vatStatusChecker, new object[] { nip, year, month, day });
+                    return vatStatusChecker.GetType().GetMethod("CheckStatus", new[] { typeof(string), typeof(int), typeof(int), typeof(int) }).Invoke(vatStatusChecker, new object[] { nip, year, month, day });
                 }, 10);
                 ReadStatusFromLibrary();
             }
@@ -266,7 +266,7 @@ namespace Dalnerix.LORDAVEL.Internet.WS.VATStatus
                 DateTime dt = DataClarionNaDateTime(lDate);
                 if (vatStatusAssembly == null || connectionChecker == null)
                     LoadVatStatusLibrary();
-                object obj = RunWithTimeout(() => connectionChecker.GetType().GetMethod("UpdateAfterStaleRequest").Invoke(connectionChecker, new object[] { nip, bankAccount, dt }), 10);
+                object obj = RunWithTimeout(() => connectionChecker.GetType().GetMethod("UpdateAfterStaleRequest", new[] { typeof(string), typeof(string), typeof(DateTime) }).Invoke(connectionChecker, new object[] { nip, bankAccount, dt }), 10);
 
                 object p = obj.GetType().GetProperty("Error").GetValue(obj, null);
 
@@ -319,7 +319,7 @@ namespace Dalnerix.LORDAVEL.Internet.WS.VATStatus
                 DateTime dt = DataClarionNaDateTime(lDate);
                 if (vatStatusAssembly == null || connectionChecker == null)
                     LoadVatStatusLibrary();
-                object obj = RunWithTimeout(() => connectionChecker.GetType().GetMethod("UpdateAfterStaleRequest").Invoke(connectionChecker, new object[] { nip, dt }), 10);
+                object obj = RunWithTimeout(() => connectionChecker.GetType().GetMethod("UpdateAfterStaleRequest", new[] { typeof(string), typeof(DateTime) }).Invoke(connectionChecker, new object[] { nip, dt }), 10);
 
                 object subject = obj.GetType().GetProperty("CheckResult").GetValue(obj, null);
                 object p = obj.GetType().GetProperty("Error").GetValue(obj, null);
@@ -382,7 +382,7 @@ namespace Dalnerix.LORDAVEL.Internet.WS.VATStatus
 
                 // The list is split on commas without trimming, so spaces around entries stay part
                 // of the identifiers. Batches get 20 seconds instead of 10.
-                object obj = RunWithTimeout(() => connectionChecker.GetType().GetMethod("UpdateAfterStaleRequest").Invoke(connectionChecker, new object[] { nips.Split(',').ToList(), dt }), 20);
+                object obj = RunWithTimeout(() => connectionChecker.GetType().GetMethod("UpdateAfterStaleRequest", new[] { typeof(List<string>), typeof(DateTime) }).Invoke(connectionChecker, new object[] { nips.Split(',').ToList(), dt }), 20);
 
                 object[] ps = (object[])obj.GetType().GetProperty("CheckResults").GetValue(obj, null);
                 RequestId = (string)obj.GetType().GetProperty("RequestId").GetValue(obj, null);
@@ -466,7 +466,7 @@ namespace Dalnerix.LORDAVEL.Internet.WS.VATStatus
                 if (vatStatusAssembly == null || connectionChecker == null)
                     LoadVatStatusLibrary();
 
-                object obj = RunWithTimeout(() => connectionChecker.GetType().GetMethod("UpdateAfterStaleRequest").Invoke(connectionChecker, new object[] { bankAccount, dt }), 10);
+                object obj = RunWithTimeout(() => connectionChecker.GetType().GetMethod("UpdateAfterStaleRequest", new[] { typeof(string), typeof(DateTime) }).Invoke(connectionChecker, new object[] { bankAccount, dt }), 10);
 
                 object[] subjects = (object[])obj.GetType().GetProperty("CheckResult").GetValue(obj, null);
                 object p = obj.GetType().GetProperty("Error").GetValue(obj, null);
@@ -529,7 +529,7 @@ namespace Dalnerix.LORDAVEL.Internet.WS.VATStatus
                 if (vatStatusAssembly == null || connectionChecker == null)
                     LoadVatStatusLibrary();
 
-                object obj = RunWithTimeout(() => connectionChecker.GetType().GetMethod("UpdateAfterStaleRequest").Invoke(connectionChecker, new object[] { bankAccount.Split(',').ToList(), dt }), 20);
+                object obj = RunWithTimeout(() => connectionChecker.GetType().GetMethod("UpdateAfterStaleRequest", new[] { typeof(List<string>), typeof(DateTime) }).Invoke(connectionChecker, new object[] { bankAccount.Split(',').ToList(), dt }), 20);
 
                 object[] ps = (object[])obj.GetType().GetProperty("CheckResults").GetValue(obj, null);
                 RequestId = (string)obj.GetType().GetProperty("RequestId").GetValue(obj, null);

@@ -14,6 +14,11 @@ namespace Dalnerix.LORDAVEL.Internet.WS.Common.Logic.Download.Validator
 
         private static DownloadValidator Instance;
 
+        public DownloadValidator()
+        {
+            Init();
+        }
+
         private void Init()
         {
             Steps = new List<IDownloadValidatorStep>();
