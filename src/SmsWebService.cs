@@ -7,10 +7,9 @@ namespace Dalnerix.LORDAVEL.Internet
     public class SmsWebService : ISmsWebService
     {
         /// <summary>
-        /// Never assigned in this class, so every member below relies on svc being set before it is
-        /// called.
+        /// The service's proxy, made with the object, so every member below calls the same service.
         /// </summary>
-        private pl.isklep24.ssl.Svc svc = null;
+        private pl.isklep24.ssl.Svc svc = new pl.isklep24.ssl.Svc();
 
         /// <summary>
         /// Each reports call queries the service again, so count and rows can differ between calls.
@@ -25,7 +24,7 @@ namespace Dalnerix.LORDAVEL.Internet
         /// </summary>
         public string GetReport(int id)
         {
-            return svc.GetReports().Rows[id].ToString();
+            return string.Join("\t", svc.GetReports().Rows[id].ItemArray);
         }
 
         public bool Login(string customerNumber, string pin, int senderId)
