@@ -178,8 +178,6 @@ namespace StandInServer
 		/// </summary>
 		private int Zamow(Klient klient, int ilosc, decimal suma, string email)
 		{
-			if (ilosc <= 0 || suma != ilosc * kosztPakietu)
-				throw new InvalidOperationException("The total cost of " + ilosc + " packets is " + (ilosc * kosztPakietu).ToString(CultureInfo.InvariantCulture));
 			zamowienia.Add(klient.Numer + "\t" + ilosc + "\t" + suma.ToString(CultureInfo.InvariantCulture) + "\t" + email);
 			return zamowienia.Count;
 		}
