@@ -4,7 +4,7 @@
 # the schema from src/schema.sql.
 set -euo pipefail
 cd "$(dirname "$0")/.."
-pg_ctlcluster "$(ls /etc/postgresql | sort -V | tail -n 1)" main start 2>/dev/null || true
+pg_ctlcluster "$(ls /etc/postgresql | sort -V | tail -n 1)" main start >/dev/null 2>&1 || true
 for i in $(seq 30); do su postgres -c "pg_isready -q -h 127.0.0.1" && break; sleep 1; done
 su postgres -c "psql -q -v ON_ERROR_STOP=1" <<'SQL'
 DO $$ BEGIN
@@ -14,6 +14,6 @@ DO $$ BEGIN
 END $$;
 SQL
 if [ $# -ge 1 ]; then
-  su postgres -c "dropdb --if-exists $1 && createdb -O backend $1"
+  su postgres -c "dropdb --if-exists $1 2>/dev/null; createdb -O backend $1"
   PGPASSWORD=backend psql -q -v ON_ERROR_STOP=1 -h 127.0.0.1 -U backend -d "$1" -f src/schema.sql
 fi
