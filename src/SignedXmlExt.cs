@@ -83,7 +83,7 @@ namespace Dalnerix.LORDAVEL.Internet
                 return;
 
             // Digests must be computed first: the signed-info block embeds them, and the
-            // #QualifyingProperties digest also fills _signedProp, which BuildXml appends.
+            // #document digest also fills _signedProp, which BuildXml appends.
             this.ComputeReferenceDigests();
             SignatureDescription signatureDescription = (SignatureDescription)CryptoConfig.CreateFromName("http://www.w3.org/2000/09/xmldsig#rsa-sha1");
             this.BuildSignedInfoTag();
@@ -127,6 +127,7 @@ namespace Dalnerix.LORDAVEL.Internet
 
 
             this._XmlDocument = new XmlDocument();
+            this._XmlDocument.PreserveWhitespace = true;
             this._XmlDocument.LoadXml(stringBuilder.ToString());
         }
 
@@ -158,9 +159,8 @@ namespace Dalnerix.LORDAVEL.Internet
         {
             foreach (Reference reference in this._References)
             {
-                // References with no digest method fall back to the default before hashing.
-                if (reference.DigestMethod == null)
-                    reference.DigestMethod = this.DefaultDigestMethodUrl;
+                // Hashed with the default method, the one the signed-info block declares.
+                reference.DigestMethod = this.DefaultDigestMethodUrl;
                 reference.DigestValue = this.ReferenceTransform(reference);
             }
         }
@@ -181,7 +181,7 @@ namespace Dalnerix.LORDAVEL.Internet
                 {
                     signedData.LoadXml(this._QualifyingProperties._signedProp.OuterXml);
                 }
-                else if (reference.Uri == "#QualifyingProperties")
+                else if (reference.Uri == "#document")
                 {
                     StringBuilder stringBuilder = new StringBuilder();
                     stringBuilder.Append(this.ObjectIdTag);

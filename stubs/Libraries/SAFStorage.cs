@@ -70,7 +70,7 @@ namespace SAFStorage
 			string[] list = files.ToArray();
 			string missing = list.FirstOrDefault(f => !File.Exists(f));
 			if (missing != null)
-				return new StorageOperationResult { OperationSucceeded = false, StatusCode = 404, Message = "Nie znaleziono pliku '" + missing + "'." };
+				return new StorageOperationResult { OperationSucceeded = false, StatusCode = 404, Message = "Nie znaleziono pliku '" + missing + "'" };
 			string referenceNumber = Guid.NewGuid().ToString("N");
 			string folder = Directory.CreateDirectory(Path.Combine(exchangePath, referenceNumber)).FullName;
 			foreach (string file in list)

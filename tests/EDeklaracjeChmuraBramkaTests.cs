@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Security.Cryptography.Xml;
+using System.Xml;
+using Dalnerix.LORDAVEL.Internet;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The cloud variants (through the remote desktop's client) and the legacy gateway calls.
+	/// </summary>
+	public class EDeklaracjeChmuraBramkaTests
+	{
+		private const string Bramka = "http://bramka.uslugi.example/GateService";
+
+		private static eDeklaracje Chmura()
+		{
+			eDeklaracje e = new eDeklaracje();
+			e.SetXlCloud(true);
+			return e;
+		}
+
+		[Fact]
+		public void ACloudSendAndReceiptLandTheReceiptOnTheClientUnderAFreeName()
+		{
+			Assert.NotNull(EDeklaracjeTests.Certyfikat);
+			string[] wyslanie = Chmura().SendToWebService(EDeklaracjeTests.Deklaracja, "").Split('\n');
+			Assert.Equal("100", wyslanie[1]);
+
+			string katalog = EDeklaracjeTests.NowyKatalog(), refId = wyslanie[0];
+			Assert.StartsWith("200\n", Chmura().PobierzUPO(refId, katalog));
+			Assert.Contains("<NIP>5260001246</NIP>", File.ReadAllText(Path.Combine(katalog, refId + ".xml")));
+			Assert.StartsWith("200\n", Chmura().PobierzUPO(refId, katalog));
+			Assert.True(File.Exists(Path.Combine(katalog, refId + "(2).xml")));
+		}
+
+		[Fact]
+		public void ACloudUploadAnswersTheReferenceOrTheClientsFailure()
+		{
+			string wymiana = EDeklaracjeTests.NowyKatalog(), message;
+			string numer = Chmura().UploadFiles(true, wymiana, Srodowisko.Plik("jpk.xml"), false, out message);
+			Assert.Equal("", message);
+			Assert.StartsWith("200\n", new eDeklaracje().CheckStatus(true, wymiana, numer));
+
+			string wynik = Chmura().UploadFiles(true, wymiana, Path.Combine(wymiana, "brak.xml"), false, out message);
+			Assert.Equal("ERROR: " + message, wynik);
+			Assert.StartsWith("Wysyłka nie powiodła się. Kod statusu: NotFound. Komunikat: Nie znaleziono pliku", message);
+		}
+
+		[Fact]
+		public void SignXmlCarriesTheDeclarationAndItsDigest()
+		{
+			string podpis = new eDeklaracje().SignXml(EDeklaracjeTests.Deklaracja, EDeklaracjeTests.Certyfikat.Subject, "");
+			XmlDocument dokument = new XmlDocument { PreserveWhitespace = true };
+			dokument.LoadXml(podpis);
+			XmlNamespaceManager ns = new XmlNamespaceManager(dokument.NameTable);
+			ns.AddNamespace("ds", SignedXml.XmlDsigNamespaceUrl);
+			XmlElement obiekt = (XmlElement)dokument.SelectSingleNode("/ds:Signature/ds:Object[@Id='document']", ns);
+			Assert.Equal("5260001246", obiekt.SelectSingleNode("*[local-name()='Deklaracja']//*[local-name()='NIP']").InnerText);
+
+			XmlDocument sam = new XmlDocument { PreserveWhitespace = true };
+			sam.LoadXml(obiekt.OuterXml);
+			XmlDsigC14NTransform c14n = new XmlDsigC14NTransform();
+			c14n.LoadInput(sam);
+			XmlElement referencja = (XmlElement)dokument.SelectSingleNode("//ds:Reference[@URI='#document']", ns);
+			HashAlgorithm skrot = (HashAlgorithm)CryptoConfig.CreateFromName(((XmlElement)referencja.SelectSingleNode("ds:DigestMethod", ns)).GetAttribute("Algorithm"));
+			Assert.Equal(referencja.SelectSingleNode("ds:DigestValue", ns).InnerText, Convert.ToBase64String(c14n.GetDigestedOutput(skrot)));
+
+			Assert.Equal("", new eDeklaracje().SignXml(EDeklaracjeTests.Deklaracja, "CN=Nikt", ""));
+		}
+
+		[Fact]
+		public void ALegacySendAndPobierzUPO2SaveTheReceiptUnderPrefixAndRefId()
+		{
+			Assert.NotEqual(0, Srodowisko.Port);
+			string podmiot = EDeklaracjeTests.Certyfikat.Subject;
+			string podpis = new eDeklaracje().SignXml(EDeklaracjeTests.Deklaracja, podmiot, "");
+			string[] wyslanie = new eDeklaracje().SendToWebService(podpis, podmiot, "").Split('\n');
+			Assert.Equal("100", wyslanie[1]);
+
+			string prefiks = Path.Combine(EDeklaracjeTests.NowyKatalog(), "UPO_"), refId = wyslanie[0];
+			Assert.StartsWith("200\n", new eDeklaracje().PobierzUPO2(Bramka, refId, prefiks));
+			Assert.Contains("<Identyfikator>" + refId + "</Identyfikator>", File.ReadAllText(prefiks + refId));
+
+			Assert.StartsWith("300\n", new eDeklaracje().PobierzUPO2(Bramka, "0" + refId, prefiks));
+			Assert.False(File.Exists(prefiks + "0" + refId));
+		}
+	}
+}
