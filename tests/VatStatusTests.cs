@@ -24,13 +24,24 @@ namespace Tests
 			return checker;
 		}
 
+		private static DbCommand Zapytanie(OleDBAdapter baza, string sql)
+		{
+			DbCommand cmd = baza.CreateCommand(sql);
+			cmd.AddParameter("@DAB_TypId", -2);
+			return cmd;
+		}
+
 		private static string Modul => StandInServer.Serwer.Dane("LORDAVEL.Internet.WS.VATStatus.dll");
 
 		[Fact]
 		public void TheFirstCheckDownloadsTheModuleStoresItAndAnswers()
 		{
 			using (OleDBAdapter baza = new OleDBAdapter(Srodowisko.ConnectionString))
-				baza.CreateCommand("UPDATE CDN.DaneBinarne SET DAB_Nazwa = NULL, DAB_Dane = '' WHERE DAB_TypId = -2").ExecuteNonQuery();
+			{
+				DbCommand cmd = Zapytanie(baza, "UPDATE CDN.DaneBinarne SET DAB_Nazwa = NULL, DAB_Dane = @DAB_Dane WHERE DAB_TypId = @DAB_TypId");
+				cmd.AddParameter("@DAB_Dane", new byte[0]);
+				cmd.ExecuteNonQuery();
+			}
 
 			VatStatusChecker checker = Checker(Srodowisko.ConnectionString);
 			Assert.Equal(1, checker.CheckStatus(Nip));
@@ -40,7 +51,7 @@ namespace Tests
 			Assert.Contains("czynny podatnik VAT", checker.StatusDescription);
 
 			using (OleDBAdapter baza = new OleDBAdapter(Srodowisko.ConnectionString))
-			using (DbDataReader reader = baza.CreateCommand("SELECT DAB_Nazwa, DAB_Dane FROM CDN.DaneBinarne WHERE DAB_TypId = -2").ExecuteReader())
+			using (DbDataReader reader = Zapytanie(baza, "SELECT DAB_Nazwa, DAB_Dane FROM CDN.DaneBinarne WHERE DAB_TypId = @DAB_TypId").ExecuteReader())
 			{
 				Assert.True(reader.Read());
 				Assert.Equal("1.0.0.0", reader.GetString(0));
