@@ -1,6 +1,4 @@
-using System;
 using System.IO;
-using System.Security.Cryptography;
 using System.Security.Cryptography.Xml;
 using System.Xml;
 using Dalnerix.LORDAVEL.Internet;
@@ -60,13 +58,9 @@ namespace Tests
 			XmlElement obiekt = (XmlElement)dokument.SelectSingleNode("/ds:Signature/ds:Object[@Id='document']", ns);
 			Assert.Equal("5260001246", obiekt.SelectSingleNode("*[local-name()='Deklaracja']//*[local-name()='NIP']").InnerText);
 
-			XmlDocument sam = new XmlDocument { PreserveWhitespace = true };
-			sam.LoadXml(obiekt.OuterXml);
-			XmlDsigC14NTransform c14n = new XmlDsigC14NTransform();
-			c14n.LoadInput(sam);
-			XmlElement referencja = (XmlElement)dokument.SelectSingleNode("//ds:Reference[@URI='#document']", ns);
-			HashAlgorithm skrot = (HashAlgorithm)CryptoConfig.CreateFromName(((XmlElement)referencja.SelectSingleNode("ds:DigestMethod", ns)).GetAttribute("Algorithm"));
-			Assert.Equal(referencja.SelectSingleNode("ds:DigestValue", ns).InnerText, Convert.ToBase64String(c14n.GetDigestedOutput(skrot)));
+			SignedXml sprawdzenie = new SignedXml(dokument);
+			sprawdzenie.LoadXml(dokument.DocumentElement);
+			Assert.True(sprawdzenie.CheckSignature());
 
 			Assert.Equal("", new eDeklaracje().SignXml(EDeklaracjeTests.Deklaracja, "CN=Nikt", ""));
 		}
