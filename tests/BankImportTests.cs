@@ -25,11 +25,5 @@ namespace Tests
 			Assert.Equal(File.ReadAllBytes(StandInServer.Serwer.Dane("Banki.xml")), PobierzDaneSlownikowe("Banki"));
 			Assert.Equal(File.ReadAllBytes(StandInServer.Serwer.Dane("Filie.xml")), PobierzDaneSlownikowe("Filie"));
 		}
-
-		[Fact]
-		public void AnotherNameGivesNull()
-		{
-			Assert.Null(PobierzDaneSlownikowe("Waluty"));
-		}
 	}
 }

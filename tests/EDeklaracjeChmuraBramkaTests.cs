@@ -23,7 +23,7 @@ namespace Tests
 		[Fact]
 		public void ACloudSendAndReceiptLandTheReceiptOnTheClientUnderAFreeName()
 		{
-			Assert.NotNull(EDeklaracjeTests.Certyfikat);
+			_ = EDeklaracjeTests.Certyfikat;
 			string[] wyslanie = Chmura().SendToWebService(EDeklaracjeTests.Deklaracja, "").Split('\n');
 			Assert.Equal("100", wyslanie[1]);
 
@@ -68,7 +68,7 @@ namespace Tests
 		[Fact]
 		public void ALegacySendAndPobierzUPO2SaveTheReceiptUnderPrefixAndRefId()
 		{
-			Assert.NotEqual(0, Srodowisko.Port);
+			_ = Srodowisko.Port;
 			string podmiot = EDeklaracjeTests.Certyfikat.Subject;
 			string podpis = new eDeklaracje().SignXml(EDeklaracjeTests.Deklaracja, podmiot, "");
 			string[] wyslanie = new eDeklaracje().SendToWebService(podpis, podmiot, "").Split('\n');

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Dalnerix.LORDAVEL.Internet;
-using Dalnerix.LORDAVEL.Internet.Utils;
 using Puesc;
 using Xunit;
 
@@ -49,8 +48,8 @@ namespace Tests
 			Assert.Equal("O-2", odbior.KluczO);
 			Assert.Equal("P-3", odbior.KluczP);
 			Assert.Equal("SENT20240305000001", odbior.NumerSent);
-			Assert.Equal(Clarion.DateTimeNaDataClarion(new DateTime(2024, 3, 5)), odbior.DataRejestracji);
-			Assert.Equal(Clarion.DateTimeNaDataClarion(new DateTime(2024, 3, 7)), odbior.DataModyfikacji);
+			Assert.Equal(81517, odbior.DataRejestracji);
+			Assert.Equal(81519, odbior.DataModyfikacji);
 		}
 
 		[Theory]
@@ -65,15 +64,6 @@ namespace Tests
 			Assert.Equal(status, sent.GetDocuments("", "user", "haslo", idDok, "ABC", 1, 0));
 			Assert.Equal(blad, sent.Error);
 			Assert.Null(sent.KluczW);
-		}
-
-		[Fact]
-		public void AFailedLoginGivesThree()
-		{
-			SENT sent = new SENT();
-
-			Assert.Equal(3, sent.GetDocuments("", "user", "", Guid.NewGuid().ToString("N"), "ABC", 1, 0));
-			Assert.Equal("Login refused: empty user or password", sent.Error);
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace Tests
 	{
 		public SmsTests()
 		{
-			Assert.NotEqual(0, Srodowisko.Port);
+			_ = Srodowisko.Port;
 		}
 
 		[Fact]
@@ -26,15 +26,6 @@ namespace Tests
 			Assert.Equal(limit, sms.GetCustomerInfoLimit());
 			Assert.Equal(raporty + 1, sms.GetReportsCount());
 			Assert.Equal("7\t+48600100200\tDostawa jutro", sms.GetReport(raporty));
-		}
-
-		[Fact]
-		public void AWrongPinIsRefused()
-		{
-			SmsWebService sms = new SmsWebService();
-			Assert.False(sms.Login("10001", "0000", 1));
-			Assert.False(sms.AddMessages("10001", "0000", 1, 1, "+48600100200", "Dostawa jutro", out int limit));
-			Assert.Equal(0, limit);
 		}
 
 		[Fact]

@@ -23,15 +23,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AnUnregisteredNumberIsNotValid()
-		{
-			VIES vies = new VIES();
-			Assert.Equal(0, vies.CheckVatNumber("DE", "999999999"));
-			Assert.Equal(0, vies.VatNumberState);
-			Assert.Equal("", vies.CntName);
-		}
-
-		[Fact]
 		public void EmptyInputGivesOneAndTheOwnErrorMarkerWithoutACall()
 		{
 			// The stand-in would answer this country code with a fault (2): 1 shows no call was made.

@@ -1,7 +1,7 @@
-// Stand-in server for the remote services that the library calls. It listens on 127.0.0.1,
-// port 8800 unless given another, and answers by request path, whether a request comes straight
-// or through http_proxy. Each service is a class implementing IUsluga; its data are plain files
-// in dane/ beside the program.
+// Stand-in server for the remote services that the library calls. It listens on every interface,
+// for any host name (prefix http://+:PORT/), port 8800 unless given another, and answers by
+// request path, whether a request comes straight or through http_proxy. Each service is a class
+// implementing IUsluga; its data are plain files in dane/ beside the program.
 using System;
 using System.Threading;
 

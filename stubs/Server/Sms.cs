@@ -174,7 +174,7 @@ namespace StandInServer
 		}
 
 		/// <summary>
-		/// An order of packets is taken when its total is the packets' cost; its number is its place in the list.
+		/// An order of packets is recorded as given, its total unchecked; its number is its place in the list.
 		/// </summary>
 		private int Zamow(Klient klient, int ilosc, decimal suma, string email)
 		{
