@@ -68,7 +68,11 @@ namespace Dalnerix.LORDAVEL.Internet
             }
             finally
             {
-                ((System.ServiceModel.ClientBase<Dalnerix.LORDAVEL.Internet.WszystkoPLInformation.IService>)service).Close();
+                // A faulted channel can only be aborted: Close would throw from here.
+                if (service != null && service.State == CommunicationState.Faulted)
+                    service.Abort();
+                else
+                    ((System.ServiceModel.ClientBase<Dalnerix.LORDAVEL.Internet.WszystkoPLInformation.IService>)service)?.Close();
             }
         }
 
@@ -93,16 +97,24 @@ namespace Dalnerix.LORDAVEL.Internet
 
             service = new Dalnerix.LORDAVEL.Internet.WszystkoPLInformation.ServiceClient(b, endpoint);
 
-            if (service.GetNewMessagesNumber("RRW", date) > 0)
+            try
             {
-                result = 1;
+                if (service.GetNewMessagesNumber("RRW", date) > 0)
+                {
+                    result = 1;
+                }
+                else
+                {
+                    result = 0;
+                }
             }
-            else
+            finally
             {
-                result = 0;
+                if (service.State == CommunicationState.Faulted)
+                    service.Abort();
+                else
+                    ((System.ServiceModel.ClientBase<Dalnerix.LORDAVEL.Internet.WszystkoPLInformation.IService>)service).Close();
             }
-
-            ((System.ServiceModel.ClientBase<Dalnerix.LORDAVEL.Internet.WszystkoPLInformation.IService>)service).Close();
             return result;
         }
 

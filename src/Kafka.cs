@@ -34,7 +34,8 @@ namespace Dalnerix.LORDAVEL.Internet
             {
                 this.uslugaKolejiHost = uslugaKolejiHost.Replace("127.0.0.1", "127.0.0.1:" + uslugaKolejiPort);
             }
-            messageBrokerAuth = @"xLBd309GUekxvQj6ZX5A";
+            // The broker key is a setting, so the host's configuration file can give its own.
+            messageBrokerAuth = Properties.Settings.Default.MessageBrokerAuth;
             return true;
         }
 

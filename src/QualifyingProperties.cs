@@ -29,8 +29,8 @@ namespace Dalnerix.LORDAVEL.Internet
             //creating signed properties
             _signedProp = new XmlDocument();
 
-            // Both documents are filled during construction, so a certificate whose values break
-            // the XML makes the constructor throw.
+            // Both documents are filled during construction; the issuer name is escaped as XML
+            // text, so any certificate gives well-formed documents.
             setDocument(_cert);
         }
 
@@ -65,7 +65,7 @@ namespace Dalnerix.LORDAVEL.Internet
             signedProperties.Append("</xades:CertDigest>");
             signedProperties.Append("<xades:IssuerSerial>");
             signedProperties.Append("<ds:X509IssuerName>");
-            signedProperties.Append(cert.Issuer);
+            signedProperties.Append(System.Security.SecurityElement.Escape(cert.Issuer));
             signedProperties.Append("</ds:X509IssuerName>");
             signedProperties.Append("<ds:X509SerialNumber>");
             signedProperties.Append(getSerialNumber(cert));
@@ -124,7 +124,7 @@ namespace Dalnerix.LORDAVEL.Internet
             StringBuilder dn;
 
             //serial int
-            int dec;
+            System.Numerics.BigInteger dec;
 
             //getting bytes
             byte[] serialArray;
@@ -146,16 +146,16 @@ namespace Dalnerix.LORDAVEL.Internet
 
             try
             {
-                // Only up to eight hex digits fit an int. "3039" becomes "12345"; a longer serial
-                // throws and the hex text is returned as it stands.
-                dec = int.Parse(k, System.Globalization.NumberStyles.AllowHexSpecifier);
+                // The hex digits are read as an unsigned number of any length, since
+                // X509SerialNumber holds a decimal integer: "3039" becomes "12345".
+                dec = System.Numerics.BigInteger.Parse("0" + k, System.Globalization.NumberStyles.AllowHexSpecifier);
             }
             catch
             {
                 return k;
             }
 
-            return Convert.ToString(dec);
+            return dec.ToString();
         }
     }
 }

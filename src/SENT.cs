@@ -93,6 +93,10 @@ namespace Dalnerix.LORDAVEL.Internet
                 if (m_TrybTestowy)
                     objPuesc.PuescUrl = Teksty.Pobierz(15032);
 
+                // This setting is process-wide and affects every later connection from this
+                // process. Here it is applied before Login, so the login uses TLS 1.2 as well.
+                System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+
                 objPuesc.Login(user, password);
                 // Counters come from the caller so they carry over between calls. The host has to
                 // read IleWyslano and IleOdebrano back and pass them in next time.
@@ -100,10 +104,6 @@ namespace Dalnerix.LORDAVEL.Internet
                 m11_LICZBA_ODEBRANYCH = ileOdb;
 
                 w_numer = "";
-
-                // This setting is process-wide and affects every later connection from this
-                // process. Here it is applied after Login but before the document is sent.
-                System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
                 w_kor = objPuesc.SendDocument(Encoding.UTF8.GetBytes(xml), name, ref w_numer);
 

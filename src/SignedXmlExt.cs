@@ -151,8 +151,10 @@ namespace Dalnerix.LORDAVEL.Internet
 
         private void BuildKeyInfoTag()
         {
-            this._KeyInfoHelper.GetXml().Prefix = this.KeyInfoPrefix;
-            this._KeyInfo = this._KeyInfoHelper.GetXml().OuterXml;
+            // GetXml builds a new element on each call, so the prefix is set on the one written.
+            XmlElement keyInfo = this._KeyInfoHelper.GetXml();
+            keyInfo.Prefix = this.KeyInfoPrefix;
+            this._KeyInfo = keyInfo.OuterXml;
         }
 
         private void ComputeReferenceDigests()

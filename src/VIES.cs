@@ -98,7 +98,7 @@ namespace Dalnerix.LORDAVEL.Internet
                 var postalCodePattern = Resolvers.StringResolver.Resolve(m_countryCode);
 				if (String.IsNullOrEmpty(postalCodePattern)) return String.Empty;
 
-                Regex r = new Regex(postalCodePattern + " .*");
+                Regex r = new Regex(postalCodePattern + " (?<miasto>.*)");
 				String[] lines = (m_cntAdress ?? "").Split(new string [] { Environment.NewLine, "\n" }, StringSplitOptions.None);
                 Match m = r.Match(lines[lines.Length - 1]);
                 if (!m.Success)
@@ -107,9 +107,9 @@ namespace Dalnerix.LORDAVEL.Internet
                 }
                 if (m.Success && m.Groups.Count > 0)
                 {
-                    // Returns the last group of the match. When the pattern has no groups of its
-                    // own, that is group 0, the full "code city" text, not the city alone.
-                    var city = m.Groups[m.Groups.Count - 1].Value;
+                    // Returns the text after the postal code, whatever groups the pattern has of
+                    // its own.
+                    var city = m.Groups["miasto"].Value;
                     return city;
                 }
 
@@ -251,7 +251,7 @@ namespace Dalnerix.LORDAVEL.Internet
                     break;
                 case "GLOBAL_MAX_CONCURRENT_REQ": m_soapError = "Limit wejściowy został przekroczony! (" + ex.Message + ")";
                     break;
-                case "MS_MAX_CONCURRENT_REQ": m_soapError = "Niewłaściwy format danych! (" + ex.Message + ")";
+                case "MS_MAX_CONCURRENT_REQ": m_soapError = "Limit zapytań dla kraju został przekroczony! (" + ex.Message + ")";
                     break;
                 default:
                     m_soapError = "Nieznany błąd! " + ex.Message;

@@ -44,7 +44,9 @@ namespace Dalnerix.LORDAVEL.Internet
                 settings.ValidationEventHandler += new ValidationEventHandler(ValidationCallBackOne);
 
                 //Create the schema validating reader
-                using (StreamReader sr = new StreamReader(xmlFileFullPath, Encoding.GetEncoding("UTF-8")))
+                // Read as bytes, so the reader takes the encoding from the byte-order mark or the
+                // XML declaration, UTF-8 when neither gives one.
+                using (Stream sr = File.OpenRead(xmlFileFullPath))
                 {
                     // Validation happens only while nodes are read, so the empty loop below must
                     // walk the whole document to raise every callback.

@@ -84,6 +84,8 @@ namespace Dalnerix.LORDAVEL.Internet
                         RDPFileLib.RDPFile rdp = new RDPFileLib.RDPFile();
                         string errorMessage;
                         signedDocument = rdp.SignString(xmlstr, "", out errorMessage);
+                        if (!string.IsNullOrEmpty(errorMessage))
+                            return String.Concat("ERROR: ", errorMessage);
                     }
                     else 
                         signedDocument = dekl.Sign(xmlstr, cert_thumbprint);
@@ -114,6 +116,10 @@ namespace Dalnerix.LORDAVEL.Internet
         public string PobierzUPO(string refId, string path)
         {
             string res = String.Empty;
+            // The temporary file is also the location GetUPO receives, and on the remote path
+            // it is where the receipt is saved before being copied to the client; it is
+            // deleted at the end, whether or not an exception occurred.
+            string tempFile = Path.GetTempPath() + Guid.NewGuid().ToString();
             try
             {
                 // Pobieranie UPO z tls1.2
@@ -122,10 +128,6 @@ namespace Dalnerix.LORDAVEL.Internet
                 EDeclaration dekl = new EDeclaration();
                 dekl.UseLogFile = false;
 
-                // The temporary file is also the location GetUPO receives, and on the remote path
-                // it is where the receipt is saved before being copied to the client; it is
-                // deleted below only when no exception occurred.
-                string tempFile = Path.GetTempPath() + Guid.NewGuid().ToString();
                 UPOStatus upoStat = dekl.GetUPO(refId, tempFile, null);
                 // The unique name is chosen before checking for a receipt, so a free name is
                 // looked up even when nothing gets saved.
@@ -157,14 +159,16 @@ namespace Dalnerix.LORDAVEL.Internet
                     }
                 }
 
-                if (File.Exists(tempFile))
-                    File.Delete(tempFile);
-
                 res = str.ToString();
             }
             catch (Exception e)
             {
                 res = String.Concat("ERROR: ", e.Message);
+            }
+            finally
+            {
+                if (File.Exists(tempFile))
+                    File.Delete(tempFile);
             }
             return res;
         }
@@ -469,15 +473,21 @@ namespace Dalnerix.LORDAVEL.Internet
                 st.Open(OpenFlags.ReadOnly);
                 // Taking [0] throws when the user cancels the dialog, which ends in the catch, so
                 // the null check below is reached only with a chosen certificate.
-                cert = X509Certificate2UI.SelectFromCollection(new X509Certificate2Collection(st.Certificates), "Certyfikaty", "Wybierz certyfikat do podpisu", X509SelectionFlag.SingleSelection)[0];
-                st.Close();
+                try
+                {
+                    cert = X509Certificate2UI.SelectFromCollection(new X509Certificate2Collection(st.Certificates), "Certyfikaty", "Wybierz certyfikat do podpisu", X509SelectionFlag.SingleSelection)[0];
+                }
+                finally
+                {
+                    st.Close();
+                }
 
                 if (cert != null)
                 {
                     XmlDocument xmlDoc = new XmlDocument();
                     XmlReaderSettings xmlReaderSettings = new XmlReaderSettings();
-                    XmlReader xmlReader = XmlReader.Create(filename);
-                    xmlDoc.Load(xmlReader);
+                    using (XmlReader xmlReader = XmlReader.Create(filename))
+                        xmlDoc.Load(xmlReader);
 
                     gate.ClientCertificates.Add(cert);
 
@@ -776,6 +786,7 @@ namespace Dalnerix.LORDAVEL.Internet
                     // store order wins.
                     if (c.Subject == cert_subject) cert = c;
                 }
+                store.Close();
             }
             catch
             {
@@ -802,6 +813,7 @@ namespace Dalnerix.LORDAVEL.Internet
                         break;
                     }
                 }
+                store.Close();
             }
             catch
             {
@@ -901,7 +913,8 @@ namespace Dalnerix.LORDAVEL.Internet
                 str.Append(filePrefix + Identyfikator);
                 doc.Save(str.ToString());
             }
-            catch { }
+            // A receipt that can't be saved fails the call, as in PobierzUPO3.
+            catch { throw; }
 
         }
 

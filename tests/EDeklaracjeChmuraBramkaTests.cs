@@ -1,4 +1,5 @@
 using System.IO;
+using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Xml;
 using Dalnerix.LORDAVEL.Internet;
@@ -63,6 +64,18 @@ namespace Tests
 			Assert.True(sprawdzenie.CheckSignature());
 
 			Assert.Equal("", new eDeklaracje().SignXml(EDeklaracjeTests.Deklaracja, "CN=Nikt", ""));
+		}
+
+		[Fact]
+		public void TheSignedPropertiesNameAnIssuerWithMarkupAndALongSerialAsXmlDsigWantsThem()
+		{
+			// Issuer "CN="Jan Nowak <biuro>", O=Kowalski & Syn, C=PL", serial 54ED9BBE...8A64 (20 bytes).
+			X509Certificate2 cert = new X509Certificate2(Srodowisko.Plik("wystawca.cer"));
+			XmlDocument wlasciwosci = new XmlDocument();
+			wlasciwosci.LoadXml(new SignedXmlExt(cert).QualifyingProperties);
+			Assert.Equal(cert.Issuer, wlasciwosci.GetElementsByTagName("X509IssuerName", SignedXml.XmlDsigNamespaceUrl)[0].InnerText);
+			Assert.Equal("484854068489698380158381081857235916683748936292",
+				wlasciwosci.GetElementsByTagName("X509SerialNumber", SignedXml.XmlDsigNamespaceUrl)[0].InnerText);
 		}
 
 		[Fact]

@@ -94,5 +94,15 @@ namespace Dalnerix.LORDAVEL.Internet.Properties
 				return ((string)(this["TelleNor_VATInformationExchangeSystem_checkVatService"]));
 			}
 		}
+
+		[ApplicationScopedSetting]
+		[DefaultSettingValue("xLBd309GUekxvQj6ZX5A")]
+		public string MessageBrokerAuth
+		{
+			get
+			{
+				return ((string)(this["MessageBrokerAuth"]));
+			}
+		}
 	}
 }

@@ -172,8 +172,9 @@ namespace Dalnerix.LORDAVEL.Internet.WS.VATStatus
                 LoadVatStatusLibrary();
                 // Exceptions raised inside the delegate reach this method wrapped: Invoke wraps
                 // them in TargetInvocationException, and Task.Result wraps that in
-                // AggregateException. The typed catches below therefore match directly only
-                // exceptions thrown outside the delegate, such as those from LoadVatStatusLibrary.
+                // AggregateException. The download catches below therefore match only exceptions
+                // thrown outside the delegate, such as those from LoadVatStatusLibrary; the
+                // connection-error catch also looks through that wrapping.
                 result = (byte)RunWithTimeout(delegate
                 {
                     return vatStatusChecker.GetType().GetMethod("CheckStatus", new[] { typeof(string) }).Invoke(vatStatusChecker, new object[] { nip });
@@ -188,7 +189,7 @@ namespace Dalnerix.LORDAVEL.Internet.WS.VATStatus
             {
                 HandleDownloadVatStatusException(e2);
             }
-            catch (System.Net.WebException)
+            catch (Exception c) when (c is System.Net.WebException || c.InnerException?.InnerException is System.Net.WebException)
             {
                 // A connection error is reported as 4 instead of the default 2.
                 result = 4;
@@ -235,7 +236,7 @@ namespace Dalnerix.LORDAVEL.Internet.WS.VATStatus
             {
                 HandleDownloadVatStatusException(e2);
             }
-            catch (System.Net.WebException)
+            catch (Exception c) when (c is System.Net.WebException || c.InnerException?.InnerException is System.Net.WebException)
             {
                 result = 4;
             }
@@ -741,7 +742,7 @@ namespace Dalnerix.LORDAVEL.Internet.WS.VATStatus
         {
             // The record is copied into unmanaged memory and freed as soon as the callback
             // returns, so the host must copy what it needs during the callback. The BStr fields
-            // are converted to native strings by StructureToPtr.
+            // are converted to native strings by StructureToPtr and freed by DestroyStructure.
             IntPtr pPP = Marshal.AllocHGlobal(Marshal.SizeOf(pp));
             Marshal.StructureToPtr(pp, pPP, false);
 
@@ -750,6 +751,7 @@ namespace Dalnerix.LORDAVEL.Internet.WS.VATStatus
             if (callbackWrzucPodatnikow != null)
                 callbackWrzucPodatnikow(instancjaXLStatusWVatCheckerClass, adresKolejki, (int)pPP);
 
+            Marshal.DestroyStructure(pPP, typeof(VatStatusChecker.PobranyPodatnik));
             Marshal.FreeHGlobal(pPP);
         }
 
