@@ -1,12 +1,5 @@
-using Dalnerix.LORDAVEL.Internet.KursyWalutNBP;
-using Dalnerix.LORDAVEL.Internet.KursyWalutNBPWarranty;
-using Dalnerix.LORDAVEL.Internet.VATInformationExchangeSystem;
 using System;
-using System.CodeDom.Compiler;
 using System.Runtime.InteropServices;
-using System.Security.Cryptography;
-using System.Web.Services;
-using System.Xml.Serialization;
 
 namespace Dalnerix.LORDAVEL.Internet
 {

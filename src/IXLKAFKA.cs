@@ -1,19 +1,5 @@
-using Dalnerix.LORDAVEL.Internet.OddzialyWrnty;
-using Dalnerix.LORDAVEL.Internet.UslugiWrnty;
-using Dalnerix.LORDAVEL.Internet.Wskazniki;
-using Dalnerix.LORDAVEL.Internet.pl.isklep24.ssl;
-using Microsoft.Win32;
 using System;
-using System.CodeDom.Compiler;
 using System.Runtime.InteropServices;
-using System.Security;
-using System.Security.Cryptography;
-using System.Security.Cryptography.Pkcs;
-using System.Security.Cryptography.X509Certificates;
-using System.Security.Cryptography.Xml;
-using System.Web.Services;
-using System.Xml.Serialization;
-using Dalnerix.LORDAVEL.Internet.VATInformationExchangeSystem;
 
 namespace Dalnerix.LORDAVEL.Internet
 {

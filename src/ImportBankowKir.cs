@@ -5,13 +5,7 @@ using System.Runtime.InteropServices;
 using System.Linq;
 using System.Windows.Forms;
 using System.Net;
-using System.Net.Http;
-using System.Net.Http.Headers;
 using System.Xml;
-using RestSharp;
-using System.Web.Services;
-using System.Web.Services.Protocols;
-using System.Web;
 
 namespace Dalnerix.LORDAVEL.Internet {
     /// <summary>

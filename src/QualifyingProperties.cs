@@ -1,10 +1,8 @@
 using System;
-using System.Linq;
 using System.Text;
 using System.Security.Cryptography;
 using System.Xml;
 using System.Security.Cryptography.X509Certificates;
-using System.IO;
 
 namespace Dalnerix.LORDAVEL.Internet
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Dalnerix.LORDAVEL.Internet.VATInformationExchangeSystem;
 using System.Runtime.InteropServices;
-using Dalnerix.LORDAVEL.Internet.Utils;
 using System.Text.RegularExpressions;
 
 namespace Dalnerix.LORDAVEL.Internet

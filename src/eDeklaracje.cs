@@ -6,13 +6,10 @@ using System.Xml;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Text;
-using System.Web.Services.Protocols;
-using System.Net.Http;
 using Dalnerix.EDeclarations;
 using Struktury = Dalnerix.LORDAVEL.Internet.pl.gov.mf.e_deklaracje.bramka;
 using System.Linq;
 using System.Collections.Generic;
-using System.Net.Security;
 using System.Collections;
 
 namespace Dalnerix.LORDAVEL.Internet

@@ -1,7 +1,4 @@
 using System.CodeDom.Compiler;
-using System.Runtime.Remoting.Messaging;
-using System.Web.Services;
-using Dalnerix.LORDAVEL.Internet.BankiWrnty;
 
 namespace Dalnerix.LORDAVEL.Internet.BankiWrnty
 {

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Web.Services;
 using System.Web.Services.Protocols;
 using System.Xml;
-using System.Xml.Serialization;
 
 namespace Dalnerix.LORDAVEL.Internet.KursyWalutNBP
 {

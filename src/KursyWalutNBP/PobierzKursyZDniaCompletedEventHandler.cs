@@ -1,8 +1,4 @@
-using Dalnerix.LORDAVEL.Internet;
-using Dalnerix.LORDAVEL.Internet.pl.gov.mf.e_deklaracje.bramka;
 using System.CodeDom.Compiler;
-using System.Runtime.Remoting.Messaging;
-using System.Web.Services;
 
 namespace Dalnerix.LORDAVEL.Internet.KursyWalutNBP
 {

@@ -1,7 +1,4 @@
 using System.CodeDom.Compiler;
-using System.Runtime.Remoting.Messaging;
-using System.Web.Services;
-using Dalnerix.LORDAVEL.Internet.WS.Common.Result;
 
 namespace Dalnerix.LORDAVEL.Internet.UslugiWrnty
 {

@@ -1,12 +1,4 @@
-using Dalnerix.LORDAVEL.Internet.BankiWrnty;
-using Dalnerix.LORDAVEL.Internet.KursyWalutNBP;
-using Dalnerix.LORDAVEL.Internet.KursyWalutNBPWarranty;
-using Dalnerix.LORDAVEL.Internet.OddzialyWrnty;
-using Dalnerix.LORDAVEL.Internet.VATInformationExchangeSystem;
 using System.CodeDom.Compiler;
-using System.Data.SqlTypes;
-using System.IO.Compression;
-using System.Xml.Serialization;
 
 namespace Dalnerix.LORDAVEL.Internet.Wskazniki
 {

@@ -1,8 +1,6 @@
 using System;
 using System.CodeDom.Compiler;
-using System.Runtime.CompilerServices;
 using System.ServiceModel;
-using System.Xml.Serialization;
 
 namespace Dalnerix.LORDAVEL.Internet.WszystkoPLInformation
 {

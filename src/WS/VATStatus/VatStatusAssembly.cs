@@ -1,6 +1,4 @@
-using System;
 using System.Reflection;
-using System.Windows.Forms;
 using Dalnerix.LORDAVEL.Internet.WS.Common.Exception;
 using Dalnerix.LORDAVEL.Internet.WS.Common.Logic.Download;
 using Dalnerix.LORDAVEL.Internet.WS.Common.Logic.Download.Validator;

@@ -1,5 +1,3 @@
-using System;
-
 namespace Dalnerix.LORDAVEL.Internet.WS.Common.Exception
 {
   /// <summary>

@@ -1,5 +1,3 @@
-using System;
-
 using Dalnerix.LORDAVEL.Internet.WS.Common.Result;
 
 namespace Dalnerix.LORDAVEL.Internet.WS.Common.Exception

@@ -1,5 +1,4 @@
 using System;
-using Dalnerix.LORDAVEL.Internet.WS.Common.Model;
 using Dalnerix.LORDAVEL.Internet.WS.Common.Exception;
 
 namespace Dalnerix.LORDAVEL.Internet.WS.Common.Infrastructure

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using Dalnerix.LORDAVEL.Internet.WS.Common.Exception;
 
 namespace Dalnerix.LORDAVEL.Internet.WS.Common.Model

@@ -1,6 +1,4 @@
 using System.CodeDom.Compiler;
-using System.Runtime.Remoting.Messaging;
-using System.Web.Services;
 
 namespace Dalnerix.LORDAVEL.Internet.pl.isklep24.ssl
 {

@@ -1,6 +1,3 @@
-using System;
-using System.Windows.Forms;
-using Dalnerix.LORDAVEL.Internet.UslugiWrnty;
 using Dalnerix.LORDAVEL.Internet.WS.Common.Infrastructure;
 using Dalnerix.LORDAVEL.Internet.WS.Common.Exception;
 using Dalnerix.LORDAVEL.Internet.WS.Common.Model;

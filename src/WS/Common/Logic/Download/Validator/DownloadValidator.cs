@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using Dalnerix.LORDAVEL.Internet.UslugiWrnty;
 using Dalnerix.LORDAVEL.Internet.WS.Common.Logic.Download.Validator.Step;
 using System.Xml;
 using Dalnerix.LORDAVEL.Internet.WS.Common.Exception;
