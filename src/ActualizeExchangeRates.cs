@@ -101,7 +101,7 @@ namespace Dalnerix.LORDAVEL.Internet
                     webService.Url = mWebServiceURL;
                     // The average table and the buying/selling table are requested under different
                     // codes; buying and selling both read the same table.
-                    string tableCode = type == RatesType.average ? Resources.ADKodWalutyEuro : Resources.ADKodTabeliKupnaSprzedazy;
+                    string tableCode = type == RatesType.average ? Resources.ADKodTabeliKursowSrednich : Resources.ADKodTabeliKupnaSprzedazy;
                     xmlDataXML = webService.PobierzKursyZDnia(tableCode, exchangeDate);
                 }
 

@@ -1,8 +1,7 @@
 namespace Dalnerix.LORDAVEL.Internet
 {
 	/// <summary>
-	/// Contract for importing the bank list; the class implementing it is not shown here, so only
-	/// the shape is fixed.
+	/// Contract for importing the bank list, implemented by ImportBankowKir.
 	/// </summary>
 	public interface IImportBankowKir
 	{

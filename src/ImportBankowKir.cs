@@ -43,7 +43,7 @@ namespace Dalnerix.LORDAVEL.Internet {
             string message;
             Byte[] data;
             Byte[] dataFilie;
-            Encoding utf8;
+            Encoding cp852;
 
 
             try {
@@ -93,23 +93,23 @@ namespace Dalnerix.LORDAVEL.Internet {
 
                 // Code page 852 is single-byte, so decoding and writing with the same encoding
                 // reproduces the downloaded bytes in the file unchanged.
-                utf8 = Encoding.GetEncoding(852);
+                cp852 = Encoding.GetEncoding(852);
                 string fileBanki;
                 string fileFilie;
 
                 // zapisanie w pliku banki
-                fileBanki = utf8.GetString(data);
+                fileBanki = cp852.GetString(data);
                 // The false argument overwrites any earlier file; the banks file is written only
                 // after both directories have downloaded, so a branch failure never leaves a fresh
                 // banks file without a matching branch file.
-                using (StreamWriter objStreamWriter = new StreamWriter(_tempPath + "DataSlownikoweBanki.xml", false, utf8)) {
+                using (StreamWriter objStreamWriter = new StreamWriter(_tempPath + "DataSlownikoweBanki.xml", false, cp852)) {
                     objStreamWriter.Write(fileBanki);
                 }
 
 
                 // zapisanie w pliku filie
-                fileFilie = utf8.GetString(dataFilie);
-                using (StreamWriter objStreamWriter = new StreamWriter(_tempPath + "DataSlownikoweFilie.xml", false, utf8)) {
+                fileFilie = cp852.GetString(dataFilie);
+                using (StreamWriter objStreamWriter = new StreamWriter(_tempPath + "DataSlownikoweFilie.xml", false, cp852)) {
                     objStreamWriter.Write(fileFilie);
                 }
                 

@@ -116,10 +116,10 @@ namespace Dalnerix.LORDAVEL.Internet
         string getSerialNumber(X509Certificate2 cert)
         {
             //serial number
-            string k = null;
+            string serialHex = null;
 
             //serial builder
-            StringBuilder dn;
+            StringBuilder serialBuilder;
 
             //serial int
             System.Numerics.BigInteger dec;
@@ -128,7 +128,7 @@ namespace Dalnerix.LORDAVEL.Internet
             byte[] serialArray;
 
             //string builder
-            dn = new StringBuilder();
+            serialBuilder = new StringBuilder();
 
             //storing value of serial string
             serialArray = cert.GetSerialNumber();
@@ -137,20 +137,20 @@ namespace Dalnerix.LORDAVEL.Internet
             // backwards to give big-endian hex; for example bytes 39 30 become "3039".
             for (int i = serialArray.Length - 1; i >= 0; i--)
             {
-                dn.Append(serialArray[i].ToString("X2"));
+                serialBuilder.Append(serialArray[i].ToString("X2"));
             }
 
-            k = dn.ToString();
+            serialHex = serialBuilder.ToString();
 
             try
             {
                 // The hex digits are read as an unsigned number of any length, since
                 // X509SerialNumber holds a decimal integer: "3039" becomes "12345".
-                dec = System.Numerics.BigInteger.Parse("0" + k, System.Globalization.NumberStyles.AllowHexSpecifier);
+                dec = System.Numerics.BigInteger.Parse("0" + serialHex, System.Globalization.NumberStyles.AllowHexSpecifier);
             }
             catch
             {
-                return k;
+                return serialHex;
             }
 
             return dec.ToString();

@@ -22,7 +22,7 @@ namespace Dalnerix.LORDAVEL.Internet
         private string _SignatureValue;
         private string _SignedInfo;
         private string _KeyInfo;
-        private string _signedProp;
+        private string _DocumentObject;
         private KeyInfo _KeyInfoHelper;
 
         public AsymmetricAlgorithm SigningKey
@@ -83,7 +83,7 @@ namespace Dalnerix.LORDAVEL.Internet
                 return;
 
             // Digests must be computed first: the signed-info block embeds them, and the
-            // #document digest also fills _signedProp, which BuildXml appends.
+            // #document digest also fills _DocumentObject, which BuildXml appends.
             this.ComputeReferenceDigests();
             SignatureDescription signatureDescription = (SignatureDescription)CryptoConfig.CreateFromName("http://www.w3.org/2000/09/xmldsig#rsa-sha1");
             this.BuildSignedInfoTag();
@@ -122,7 +122,7 @@ namespace Dalnerix.LORDAVEL.Internet
             stringBuilder.Append(this.ObjectTag);
             stringBuilder.Append(this.QualifyingProperties);
             stringBuilder.Append(this.ObjectEndTag);
-            stringBuilder.Append(this._signedProp);
+            stringBuilder.Append(this._DocumentObject);
             stringBuilder.Append(this.XmlDsigEnd);
 
 
@@ -194,7 +194,7 @@ namespace Dalnerix.LORDAVEL.Internet
                     signedData.LoadXml(stringBuilder.ToString());
                     // This is a side effect: the object markup digested here is reused verbatim in
                     // the final document, so the digest and the output stay identical.
-                    this._signedProp = stringBuilder.ToString();
+                    this._DocumentObject = stringBuilder.ToString();
                 }
             }
 

@@ -25,7 +25,7 @@ namespace Dalnerix.LORDAVEL.Internet
         {
             get
             {
-                string postalCodePattern = Resolvers.StringResolver.Resolve(m_countryCode);
+                string postalCodePattern = Resolvers.PostalCodeFormats.GetPattern(m_countryCode);
                 if (String.IsNullOrEmpty(postalCodePattern)) return m_cntAdress;
 
                 // Optional whitespace is allowed around the pattern, so a postal code with spaces
@@ -70,7 +70,7 @@ namespace Dalnerix.LORDAVEL.Internet
         {
             get
             {
-                string postalCodePattern = Resolvers.StringResolver.Resolve(m_countryCode);
+                string postalCodePattern = Resolvers.PostalCodeFormats.GetPattern(m_countryCode);
 				if (String.IsNullOrEmpty(postalCodePattern)) return String.Empty;
 
                 Regex r = new Regex("(" + postalCodePattern + ")");
@@ -94,7 +94,7 @@ namespace Dalnerix.LORDAVEL.Internet
         {
             get
             {
-                var postalCodePattern = Resolvers.StringResolver.Resolve(m_countryCode);
+                var postalCodePattern = Resolvers.PostalCodeFormats.GetPattern(m_countryCode);
 				if (String.IsNullOrEmpty(postalCodePattern)) return String.Empty;
 
                 Regex r = new Regex(postalCodePattern + " (?<miasto>.*)");
@@ -132,7 +132,7 @@ namespace Dalnerix.LORDAVEL.Internet
 		/// <summary>
 		/// Przycina białe znaki na początku i końcu adresu oraz nazwy kontrahenta.
 		/// </summary>
-		private void TrimEmptyLinesAtTheEnd()
+		private void TrimNameAndAddress()
 		{
 			m_cntAdress = m_cntAdress?.Trim();
 			m_cntName = m_cntName?.Trim();
@@ -188,7 +188,7 @@ namespace Dalnerix.LORDAVEL.Internet
                 m_countryCode = countryCode;
                 m_requestIdentifier = String.Empty;
                 m_soapError = String.Empty;
-                TrimEmptyLinesAtTheEnd();
+                TrimNameAndAddress();
                 return 0;
             }
             catch (Exception ex)
@@ -221,7 +221,7 @@ namespace Dalnerix.LORDAVEL.Internet
                 }
                 m_countryCode = countryCode;
                 m_soapError = String.Empty;
-                TrimEmptyLinesAtTheEnd();
+                TrimNameAndAddress();
                 return 0;
             }
             catch (Exception ex)

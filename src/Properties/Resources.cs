@@ -8,7 +8,7 @@ namespace Dalnerix.LORDAVEL.Internet.Properties
 		/// <summary>
 		/// Kod tabeli kursów średnich.
 		/// </summary>
-		internal static string ADKodWalutyEuro => "A";
+		internal static string ADKodTabeliKursowSrednich => "A";
 
 		/// <summary>
 		/// Kod tabeli kursów kupna i sprzedaży.

@@ -1,7 +1,7 @@
 namespace Resolvers
 {
     /// <summary>
-    /// The compiler's string hash (FNV-1a), with which StringResolver's table was made.
+    /// The compiler's string hash (FNV-1a), with which PostalCodeFormats' table was made.
     /// </summary>
     internal static class HashHelper
     {

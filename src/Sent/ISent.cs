@@ -28,10 +28,11 @@ namespace Dalnerix.LORDAVEL.Internet.Sent
 		int IleOdebrano { get; }
 
 		/// <summary>
-		/// Date parameters are integers, like DataRejestracji and DataModyfikacji.
+		/// ileWys and ileOdb are the sent and received counts that IleWyslano and IleOdebrano gave
+		/// back after the previous call.
 		/// </summary>
-		byte Send(int Ident, string KierunekW, string KierunekP, string KierunekO, string KluczP, string KluczO, int DataM, int DataR);
+		byte Send(int komunikat, string xml, string name, string user, string password, string idDok, int ileWys, int ileOdb);
 
-		byte GetDocuments(string KluczW, string KluczP, string KluczO, string Podpis, string Drukarka, int DataM, int DataR);
+		byte GetDocuments(string korelacja, string user, string password, string idDok, string checkSum, int ileWys, int ileOdb);
 	}
 }

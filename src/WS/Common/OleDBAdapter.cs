@@ -37,22 +37,22 @@ namespace Dalnerix.LORDAVEL.Internet.WS.Common
 				NpgsqlConnectionStringBuilder npgsqlConnectionStringBuilder = new NpgsqlConnectionStringBuilder();
 				// Only the UUI, UPW, Server, Database and Port keys of the OLE DB string carry
 				// over to Npgsql; all other keys are dropped.
-				if (builder.TryGetValue("UUI", out var value2))
+				if (builder.TryGetValue("UUI", out var value))
 				{
-					npgsqlConnectionStringBuilder.Username = value2.ToString();
+					npgsqlConnectionStringBuilder.Username = value.ToString();
 				}
-				if (builder.TryGetValue("UPW", out value2))
+				if (builder.TryGetValue("UPW", out value))
 				{
 					// Both marker texts are removed from the password before Npgsql sees it.
-					npgsqlConnectionStringBuilder.Password = value2.ToString().Replace("PWD_MARKER_A", "").Replace("PWD_MARKER_B", "");
+					npgsqlConnectionStringBuilder.Password = value.ToString().Replace("PWD_MARKER_A", "").Replace("PWD_MARKER_B", "");
 				}
-				if (builder.TryGetValue("Server", out value2))
+				if (builder.TryGetValue("Server", out value))
 				{
-					npgsqlConnectionStringBuilder.Host = value2.ToString();
+					npgsqlConnectionStringBuilder.Host = value.ToString();
 				}
-				if (builder.TryGetValue("Database", out value2))
+				if (builder.TryGetValue("Database", out value))
 				{
-					npgsqlConnectionStringBuilder.Database = value2.ToString();
+					npgsqlConnectionStringBuilder.Database = value.ToString();
 				}
 				// With no UUI key, or an empty one, integrated security is used instead of a
 				// password login.
@@ -60,10 +60,10 @@ namespace Dalnerix.LORDAVEL.Internet.WS.Common
 				{
 					npgsqlConnectionStringBuilder.IntegratedSecurity = true;
 				}
-				if (builder.TryGetValue("Port", out value2))
+				if (builder.TryGetValue("Port", out value))
 				{
 					// int.Parse throws on a port value that is not numeric.
-					npgsqlConnectionStringBuilder.Port = int.Parse(value2.ToString());
+					npgsqlConnectionStringBuilder.Port = int.Parse(value.ToString());
 				}
 				_connection = new NpgsqlConnection(npgsqlConnectionStringBuilder.ConnectionString.Replace("Mode=Share Deny Write;", ""));
 				_connection.ConnectionString = npgsqlConnectionStringBuilder.ConnectionString.Replace("Mode=Share Deny Write;", "");

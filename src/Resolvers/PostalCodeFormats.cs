@@ -1,6 +1,6 @@
 namespace Resolvers
 {
-    internal abstract class StringResolver
+    internal abstract class PostalCodeFormats
     {
         internal static object CachedInstance;
 
@@ -22,10 +22,10 @@ namespace Resolvers
         }
 
         /// <summary>
-        /// Each entry pairs the hash of a code's text with the table indexes of that code and its
-        /// label. The hash must come from HashHelper.ComputeStringHash on the same text as the Key
-        /// string, or Resolve never matches the entry. Many entries share a Value, so several codes
-        /// can resolve to the same label.
+        /// Each entry pairs the hash of a country code's text with the table indexes of that code
+        /// and its pattern. The hash must come from HashHelper.ComputeStringHash on the same text as
+        /// the Key string, or GetPattern never matches the entry. Many entries share a Value, so
+        /// several codes can have the same pattern.
         /// </summary>
         private static readonly Entry[] Entries =
         {
@@ -189,13 +189,12 @@ namespace Resolvers
         };
 
         /// <summary>
-        /// The argument must be a string or null. Any other type throws InvalidCastException in
-        /// ComputeHash before the table is read.
+        /// The postal-code pattern of a country code; null gives no match.
         /// </summary>
-        public static string Resolve(object e)
+        public static string GetPattern(string countryCode)
         {
             // The hash is computed once per call and reused for every entry in the scan.
-            uint hash = ComputeHash(e);
+            uint hash = ComputeHash(countryCode);
             // The scan is linear over all entries, so entry order affects only which duplicate
             // match would win.
             foreach (Entry entry in Entries)
@@ -203,7 +202,7 @@ namespace Resolvers
                 // The hash match only narrows the search. Different codes can share a hash, so the
                 // full text comparison decides the match. The first entry that passes both checks
                 // wins.
-                if (entry.Hash == hash && AreEqual(e, GetString(entry.Key)))
+                if (entry.Hash == hash && AreEqual(countryCode, GetString(entry.Key)))
                     return (string)GetString(entry.Value);
             }
 
@@ -212,14 +211,14 @@ namespace Resolvers
             return "";
         }
 
-        internal static uint ComputeHash(object e)
+        internal static uint ComputeHash(string countryCode)
         {
-            return HashHelper.ComputeStringHash((string)e);
+            return HashHelper.ComputeStringHash(countryCode);
         }
 
         /// <summary>
-        /// This returns the text stored at the given index in the string table. Resolve casts the
-        /// result to string, so a label index must point at text.
+        /// This returns the text stored at the given index in the string table. GetPattern casts
+        /// the result to string, so a pattern index must point at text.
         /// </summary>
         internal static object GetString(int e)
         {
@@ -246,11 +245,11 @@ namespace Resolvers
 
         /// <summary>
         /// This throws InvalidCastException if CachedInstance holds an object that is not a
-        /// StringResolver. It returns null when the cache is empty.
+        /// PostalCodeFormats. It returns null when the cache is empty.
         /// </summary>
-        internal static StringResolver GetCachedInstance()
+        internal static PostalCodeFormats GetCachedInstance()
         {
-            return (StringResolver)CachedInstance;
+            return (PostalCodeFormats)CachedInstance;
         }
     }
 }
