@@ -69,7 +69,7 @@ namespace Dalnerix.LORDAVEL.Internet
 			if (DateTime.TryParse(exchangeRateDay, out outValue))
 				return _ExchangeRates((RatesType)exchangeRateType, outValue);
 			else 
-				return (byte)2;
+				return 2;
 		}
 
 		private byte _ExchangeRates(RatesType type, DateTime exchangeDate)
@@ -108,12 +108,12 @@ namespace Dalnerix.LORDAVEL.Internet
                 // Return code 1 means no usable table for the day; 0 means success; 2 is returned
                 // by ExchangeRatesByDay for an unparseable date.
                 if (xmlDataXML == null)
-                    return (byte)1;
+                    return 1;
 
                 // A table dated differently from the requested day is treated as no rates for that
                 // day and returns 1 without touching the database.
                 if (xmlDataXML.SelectSingleNode("//data_poz").InnerText != exchangeDate.ToString("yyyy-MM-dd"))
-                    return (byte)1;
+                    return 1;
 
                 // opis zrodla kursu
                 xmlDataChildNode = xmlDataXML.SelectSingleNode("//pozycja");
@@ -159,12 +159,12 @@ namespace Dalnerix.LORDAVEL.Internet
                     }
 
                     // Kurs po przeliczeniu
-                    multiplier = Convert.ToDecimal(((XmlNode)xmlDataChildNodeX.ChildNodes[1]).InnerText.Replace(",", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
+                    multiplier = Convert.ToDecimal(xmlDataChildNodeX.ChildNodes[1].InnerText.Replace(",", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
 
                     if (type == RatesType.average || type == RatesType.buying)
-                        pExchangeRate = Convert.ToDecimal(((XmlNode)xmlDataChildNodeX.ChildNodes[3]).InnerText.Replace(",", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
+                        pExchangeRate = Convert.ToDecimal(xmlDataChildNodeX.ChildNodes[3].InnerText.Replace(",", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
                     else if (type == RatesType.selling)
-                        pExchangeRate = Convert.ToDecimal(((XmlNode)xmlDataChildNodeX.ChildNodes[4]).InnerText.Replace(",", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
+                        pExchangeRate = Convert.ToDecimal(xmlDataChildNodeX.ChildNodes[4].InnerText.Replace(",", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
                     else
                         pExchangeRate = 0;
 
@@ -255,7 +255,7 @@ namespace Dalnerix.LORDAVEL.Internet
 					db.Dispose();
 			}
 
-			return (byte)0;            
+			return 0;            
         }
 
 

@@ -72,7 +72,7 @@ namespace Dalnerix.LORDAVEL.Internet
                 if (service != null && service.State == CommunicationState.Faulted)
                     service.Abort();
                 else
-                    ((System.ServiceModel.ClientBase<Dalnerix.LORDAVEL.Internet.WszystkoPLInformation.IService>)service)?.Close();
+                    service?.Close();
             }
         }
 
@@ -113,7 +113,7 @@ namespace Dalnerix.LORDAVEL.Internet
                 if (service.State == CommunicationState.Faulted)
                     service.Abort();
                 else
-                    ((System.ServiceModel.ClientBase<Dalnerix.LORDAVEL.Internet.WszystkoPLInformation.IService>)service).Close();
+                    service.Close();
             }
             return result;
         }

@@ -70,7 +70,7 @@ namespace Dalnerix.LORDAVEL.Internet
                 // to the broker.
                 change.ConversationId = Guid.NewGuid();
                 change.MessageId = Guid.NewGuid();
-                change.Offset = Int64.Parse("0");
+                change.Offset = 0;
                 // The receiver is the lowercase topic, so "Stany" and "stany" address the same
                 // receiver.
                 change.ReceiverId = topic.ToLower();

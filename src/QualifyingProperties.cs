@@ -92,8 +92,6 @@ namespace Dalnerix.LORDAVEL.Internet
 
             //loading to xmlDocument
             _document.LoadXml(header.ToString() + signedProperties.ToString() + footer.ToString());
-
-            _signedProp.LoadXml(signedProperties.ToString());
         }
 
         /// <summary>
@@ -116,7 +114,7 @@ namespace Dalnerix.LORDAVEL.Internet
         string getSerialNumber(X509Certificate2 cert)
         {
             //serial number
-            string serialHex = null;
+            string serialHex;
 
             //serial builder
             StringBuilder serialBuilder;

@@ -40,31 +40,13 @@ namespace Dalnerix.LORDAVEL.Internet
             // Returns whole days from 1800-12-28 to the date part of the modification date. For
             // example, 1800-12-30 gives 2. Before any reply sets the field, DateTime's default of
             // year 1 makes the result negative.
-            get
-            {
-                TimeSpan diffDate = default(TimeSpan);
-
-                System.DateTime dataRej = new System.DateTime(1800, 12, 28);
-
-                diffDate = (m1_DataModyf.Date - dataRej);
-
-                return (int)diffDate.TotalDays;
-            }
+            get { return Utils.Clarion.DateTimeNaDataClarion(m1_DataModyf); }
         }
 
         public int DataRejestracji
         {
             // Same day count as DataModyfikacji, applied to the registration date.
-            get
-            {
-                TimeSpan diffDate = default(TimeSpan);
-
-                System.DateTime dataRej = new System.DateTime(1800, 12, 28);
-
-                diffDate = (m3_DataRejestracji.Date - dataRej);
-
-                return (int)diffDate.TotalDays;
-            }
+            get { return Utils.Clarion.DateTimeNaDataClarion(m3_DataRejestracji); }
         }
 
         public string Error { get { return m4_Komunikat_bledu; } }

@@ -141,9 +141,9 @@ namespace Dalnerix.LORDAVEL.Internet
             Reference reference1 = this._References[0];
             Reference reference2 = this._References[1];
             stringBuilder.Append(SignedInfoTag);
-            stringBuilder.Append((string)Convert.ToBase64String(reference1.DigestValue));
+            stringBuilder.Append(Convert.ToBase64String(reference1.DigestValue));
             stringBuilder.Append(SecondReferenceTag);
-            stringBuilder.Append((string)Convert.ToBase64String(reference2.DigestValue));
+            stringBuilder.Append(Convert.ToBase64String(reference2.DigestValue));
             stringBuilder.Append(SignedInfoEndTag);
 
             _SignedInfo = stringBuilder.ToString();
@@ -189,7 +189,7 @@ namespace Dalnerix.LORDAVEL.Internet
                     stringBuilder.Append(this.ObjectIdTag);
                     stringBuilder.Append(o.Id);
                     stringBuilder.Append(this.ObjectIdEndTag);
-                    stringBuilder.Append(o.GetXml().InnerXml.ToString());
+                    stringBuilder.Append(o.GetXml().InnerXml);
                     stringBuilder.Append(this.ObjectEndTag);
                     signedData.LoadXml(stringBuilder.ToString());
                     // This is a side effect: the object markup digested here is reused verbatim in
@@ -204,18 +204,12 @@ namespace Dalnerix.LORDAVEL.Internet
             transform.LoadInput(s);
 
             HashAlgorithm hash = (HashAlgorithm)CryptoConfig.CreateFromName(reference.DigestMethod);
-
-
-            byte[] tr2 = (byte[])transform.GetDigestedOutput(hash);
-            return tr2;
-
+            return transform.GetDigestedOutput(hash);
         }
         private Stream GetC14NDigest()
         {
-            Transform canonicalizationMethodObject = null;
-
             // Returns null if CryptoConfig cannot create this transform.
-            canonicalizationMethodObject = (Transform)CryptoConfig.CreateFromName("http://www.w3.org/2000/09/xmldsig#enveloped-signature");
+            Transform canonicalizationMethodObject = (Transform)CryptoConfig.CreateFromName("http://www.w3.org/2000/09/xmldsig#enveloped-signature");
 
             if (canonicalizationMethodObject == null)
                 return null;

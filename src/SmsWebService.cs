@@ -83,7 +83,7 @@ namespace Dalnerix.LORDAVEL.Internet
 
         public string GetPaymentServiceId(int id)
         {
-            return (string)svc.GetPaymentServiceId()[id];
+            return svc.GetPaymentServiceId()[id];
         }
 
         public int GetSendersLength()

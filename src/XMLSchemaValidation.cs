@@ -142,13 +142,13 @@ namespace Dalnerix.LORDAVEL.Internet
             sbRes.Append("\r\n");
         }
 
-        private static StreamReader StringToStream(object source)
+        private static StreamReader StringToStream(string source)
         {
             // The writer is not disposed: closing it would also close the stream that the returned
             // reader still needs.
             MemoryStream stream = new MemoryStream();
             StreamWriter writer = new StreamWriter(stream);
-            writer.Write((string)source);
+            writer.Write(source);
 
             writer.Flush();
             // Rewinds after the flush so the reader starts from the first written byte instead of

@@ -19,6 +19,9 @@ namespace Dalnerix.LORDAVEL.Internet
     {
         private bool iCloud;
 
+        // The registry root that GetFromRegistryExp reads the proxy settings from.
+        private const uint HKEY_CURRENT_USER = unchecked((uint)Microsoft.Win32.RegistryHive.CurrentUser);
+
         [DllImport("cdncmn32.dll", CharSet = CharSet.Ansi, EntryPoint="GetFromRegistryExp")]
         [return: MarshalAs(UnmanagedType.BStr)]
         protected static extern string GetFromRegistryExp([MarshalAs(UnmanagedType.BStr)]string Key, [MarshalAs(UnmanagedType.BStr)]string Value, uint MainKey);
@@ -42,7 +45,7 @@ namespace Dalnerix.LORDAVEL.Internet
                 StringBuilder str = new StringBuilder();
                 str.Append(cert.Subject + "\t" + cert.Issuer + "\t" + cert.GetExpirationDateString() + "\t" + cert.Thumbprint);
                 str.Append("\n");
-                Res = str.ToString(0, str.Length);
+                Res = str.ToString();
             }
             catch (Exception e)
             {
@@ -236,11 +239,11 @@ namespace Dalnerix.LORDAVEL.Internet
                 // is returned as an error string.
                 if (cert_thumbprint.Equals(""))
                 {
-                    cert = FindCertificateBySubject((string)cert_subject);
+                    cert = FindCertificateBySubject(cert_subject);
                 }
                 else
                 {
-                    cert = FindCertificateByThumbprint((string)cert_subject, (string)cert_thumbprint);
+                    cert = FindCertificateByThumbprint(cert_subject, cert_thumbprint);
                 }
                 // When no certificate is found the result is an empty string, not an "ERROR: "
                 // text.
@@ -296,7 +299,7 @@ namespace Dalnerix.LORDAVEL.Internet
                     //Instalujemy certyfikat
                     cert.Import(filename);
                 else
-                    cert = FindCertificateBySubject((string)cert_subject);
+                    cert = FindCertificateBySubject(cert_subject);
 
                 if (cert != null)
                 {
@@ -340,7 +343,7 @@ namespace Dalnerix.LORDAVEL.Internet
                     //Instalujemy certyfikat
                     cert.Import(filename);
                 else
-                    cert = FindCertificateByThumbprint((string)cert_subject, (string)cert_thumbprint);
+                    cert = FindCertificateByThumbprint(cert_subject, cert_thumbprint);
 
                 if (cert != null)
                 {
@@ -383,9 +386,8 @@ namespace Dalnerix.LORDAVEL.Internet
 
                 Struktury.GateService gate = new Struktury.GateService();
                 var req = new Struktury.requestUPO();
-                var res = new Struktury.requestUPOResponse();
                 req.refId = refId;
-                res = gate.requestUPO(req);
+                var res = gate.requestUPO(req);
                 gate.Dispose();
                 StringBuilder str = new StringBuilder();
                 str.Append(res.status);
@@ -425,11 +427,10 @@ namespace Dalnerix.LORDAVEL.Internet
                 //Inicjalizacja parametrow przekazywanych do OR:
                 //identyfikator z operacji sendDocument
                 Dalnerix.LORDAVEL.Internet.pl.gov.mf.e_deklaracje.bramka.requestUPO req = new Dalnerix.LORDAVEL.Internet.pl.gov.mf.e_deklaracje.bramka.requestUPO();
-                Dalnerix.LORDAVEL.Internet.pl.gov.mf.e_deklaracje.bramka.requestUPOResponse res = new Dalnerix.LORDAVEL.Internet.pl.gov.mf.e_deklaracje.bramka.requestUPOResponse();
-                req.refId = (String)refId;
+                req.refId = refId;
 
                 //requestUPO - wywolanie operacji pobrania dokumentu UPO
-                res = gate.requestUPO(req);
+                Dalnerix.LORDAVEL.Internet.pl.gov.mf.e_deklaracje.bramka.requestUPOResponse res = gate.requestUPO(req);
                 gate.Dispose();
                 StringBuilder str = new StringBuilder();
                 str.Append(res.status);
@@ -439,8 +440,8 @@ namespace Dalnerix.LORDAVEL.Internet
 
                 if (res.upo != null)
                 {
-                    str.Append(FormatUpo((string)res.upo));
-                    SaveUpo((string)res.upo, refId, filename);
+                    str.Append(FormatUpo(res.upo));
+                    SaveUpo(res.upo, refId, filename);
                 }
                 Res = str.ToString();
 
@@ -482,7 +483,6 @@ namespace Dalnerix.LORDAVEL.Internet
                 if (cert != null)
                 {
                     XmlDocument xmlDoc = new XmlDocument();
-                    XmlReaderSettings xmlReaderSettings = new XmlReaderSettings();
                     using (XmlReader xmlReader = XmlReader.Create(filename))
                         xmlDoc.Load(xmlReader);
 
@@ -673,12 +673,12 @@ namespace Dalnerix.LORDAVEL.Internet
                     }
                     else if (stat.StatusCode != -1)
                     {
-                        message = String.Concat("Kod błędu: ", stat.StatusCode.ToString(), " Komunikat błędu: ", (string)stat.Message);
+                        message = String.Concat("Kod błędu: ", stat.StatusCode.ToString(), " Komunikat błędu: ", stat.Message);
                         Res = string.Empty;
                     }
                     else
                     {
-                        message = (string)stat.Message;
+                        message = stat.Message;
                         Res = string.Empty;
                     }
                 }
@@ -711,28 +711,28 @@ namespace Dalnerix.LORDAVEL.Internet
         /// Turns the XML string returned by the remote-desktop upload into a response object, and
         /// never throws: any failure is reported through ParseStatusOK and Message instead.
         /// </summary>
-        private static eDeklaracje.RDPSAFStorageUploadFilesJPKResponse ParseUploadResponse(object respStr)
+        private static eDeklaracje.RDPSAFStorageUploadFilesJPKResponse ParseUploadResponse(string respStr)
         {
             XmlDocument xmlDoc; 
             try {
                 xmlDoc = new XmlDocument();
-                xmlDoc.LoadXml((string)respStr);
+                xmlDoc.LoadXml(respStr);
                 eDeklaracje.RDPSAFStorageUploadFilesJPKResponse rdpResp = new eDeklaracje.RDPSAFStorageUploadFilesJPKResponse();
                 rdpResp.ParseStatusOK = true;
                 // Each of the four elements must exist and parse; a missing element or bad text
                 // throws and lands in the catch below, which returns ParseStatusOK = false with
                 // the exception text as Message.
-                rdpResp.Success = bool.Parse(((xmlDoc.GetElementsByTagName((string)("success")))[0].InnerText));
-                rdpResp.Message = ((xmlDoc.GetElementsByTagName((string)("message")))[0]).InnerText;
+                rdpResp.Success = bool.Parse(xmlDoc.GetElementsByTagName("success")[0].InnerText);
+                rdpResp.Message = xmlDoc.GetElementsByTagName("message")[0].InnerText;
                 // The element text must be a whole number; it is cast to HttpStatusCode without
                 // checking that the value is a defined member.
-                rdpResp.ResponseStatusCode = (HttpStatusCode)int.Parse((((xmlDoc.GetElementsByTagName((string)("responseStatusCode")))[0]).InnerText));
-                rdpResp.ReferenceNumber = (string)((((xmlDoc.GetElementsByTagName((string)("referenceNumber")))[0]).InnerText));
+                rdpResp.ResponseStatusCode = (HttpStatusCode)int.Parse(xmlDoc.GetElementsByTagName("responseStatusCode")[0].InnerText);
+                rdpResp.ReferenceNumber = xmlDoc.GetElementsByTagName("referenceNumber")[0].InnerText;
                 return rdpResp;
             } catch (Exception ex) {
                 eDeklaracje.RDPSAFStorageUploadFilesJPKResponse rdpResp = new eDeklaracje.RDPSAFStorageUploadFilesJPKResponse();
                 rdpResp.ParseStatusOK = false;
-                rdpResp.Message = (string)((ex).Message);
+                rdpResp.Message = ex.Message;
                 return rdpResp;
             }
         }
@@ -743,10 +743,10 @@ namespace Dalnerix.LORDAVEL.Internet
         /// </summary>
         private bool GetProxySettings(out string proxyAddress, out string proxyPort, out string proxyUser, out string proxyPassword)
         {
-            proxyAddress = GetFromRegistryExp((string)("SOFTWARE\\Dalnerix ERP Enterprise\\Modules\\eDeklaracje\\Configuration"), (string)("Tables_Password"), 2147483649) ?? string.Empty;
-            proxyPort = GetFromRegistryExp("SOFTWARE\\Dalnerix ERP Enterprise\\Modules\\eDeklaracje\\Configuration", (string)("Password_Assigner"), 2147483649) ?? string.Empty;
-            proxyUser = GetFromRegistryExp((string)("SOFTWARE\\Dalnerix ERP Enterprise\\Modules\\eDeklaracje\\Configuration"), (string)("UserInfo"), 2147483649) ?? string.Empty;
-            proxyPassword = GetFromRegistryExp((string)("SOFTWARE\\Dalnerix ERP Enterprise\\Modules\\eDeklaracje\\Configuration"), (string)("PassInfo"), 2147483649) ?? string.Empty;
+            proxyAddress = GetFromRegistryExp("SOFTWARE\\Dalnerix ERP Enterprise\\Modules\\eDeklaracje\\Configuration", "Tables_Password", HKEY_CURRENT_USER) ?? string.Empty;
+            proxyPort = GetFromRegistryExp("SOFTWARE\\Dalnerix ERP Enterprise\\Modules\\eDeklaracje\\Configuration", "Password_Assigner", HKEY_CURRENT_USER) ?? string.Empty;
+            proxyUser = GetFromRegistryExp("SOFTWARE\\Dalnerix ERP Enterprise\\Modules\\eDeklaracje\\Configuration", "UserInfo", HKEY_CURRENT_USER) ?? string.Empty;
+            proxyPassword = GetFromRegistryExp("SOFTWARE\\Dalnerix ERP Enterprise\\Modules\\eDeklaracje\\Configuration", "PassInfo", HKEY_CURRENT_USER) ?? string.Empty;
             return !string.IsNullOrWhiteSpace(proxyAddress);
         }
 
@@ -759,7 +759,7 @@ namespace Dalnerix.LORDAVEL.Internet
                 SAFStorage.CheckStatusResult res = fileUploadChecker.CheckStatus(refId);
 
                 // An empty receipt string gives no excerpt; a null one goes to FormatUpo.
-                Res = String.Concat(res.Code.ToString(), "\n", res.Description, "\n", (res.Upo != "" ? FormatUpo((string)res.Upo) : ""));
+                Res = String.Concat(res.Code.ToString(), "\n", res.Description, "\n", (res.Upo != "" ? FormatUpo(res.Upo) : ""));
             }
             catch (Exception e)
             {
@@ -838,7 +838,7 @@ namespace Dalnerix.LORDAVEL.Internet
                     str.Append("\n");
                 }
                 store.Close();
-                Res = str.ToString(0, str.Length);
+                Res = str.ToString();
             }
             catch (Exception e)
             {
@@ -902,17 +902,10 @@ namespace Dalnerix.LORDAVEL.Internet
         /// <param name="filePrefix">Początek ścieżki pliku, do którego dopisywany jest numer referencyjny</param>
         private void SaveUpo(string UPOContent, string Identyfikator, string filePrefix)
         {
-            try
-            {
-                XmlDocument doc = new XmlDocument();
-                doc.LoadXml(UPOContent);
-                StringBuilder str = new StringBuilder();
-                str.Append(filePrefix + Identyfikator);
-                doc.Save(str.ToString());
-            }
             // A receipt that can't be saved fails the call, as in PobierzUPO3.
-            catch { throw; }
-
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(UPOContent);
+            doc.Save(filePrefix + Identyfikator);
         }
 
         /// <summary>

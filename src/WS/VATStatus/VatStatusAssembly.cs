@@ -17,7 +17,6 @@ namespace Dalnerix.LORDAVEL.Internet.WS.VATStatus
 
         public static Assembly Load()
         {
-            Assembly Path1 = null;
             var downloadAssembly = new DownloadAssembly();
             var assemblyModel = downloadAssembly.GetAssemblyByTypeAndName(VatStatusType, AssemblyFileName);
             var newVersion = assemblyModel.Version;
@@ -37,8 +36,7 @@ namespace Dalnerix.LORDAVEL.Internet.WS.VATStatus
                 // rather than the stale one.
                 assemblyModel = downloadAssembly.GetAssemblyByTypeAndName(VatStatusType, AssemblyFileName);
             }
-            Path1 = assemblyModel.Load();
-            return Path1;
+            return assemblyModel.Load();
         }
     }
 }

@@ -684,7 +684,7 @@ namespace Dalnerix.LORDAVEL.Internet.WS.VATStatus
                 // Connection was assigned.
                 if (Connection != null)
                 {
-                    ((IDisposable)Connection).Dispose();
+                    Connection.Dispose();
                 }
             }
         }

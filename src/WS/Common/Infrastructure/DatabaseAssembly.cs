@@ -50,8 +50,8 @@ namespace Dalnerix.LORDAVEL.Internet.WS.Common.Infrastructure
         // PostgreSQL gets an inline UPDATE and other servers get the stored procedure. Both take
         // the same parameter names.
         var cmd = isPsql
-          ? (System.Data.Common.DbCommand) conn.CreateCommand("UPDATE CDN.DaneBinarne SET DAB_TypId = @DAB_TypId,DAB_Kod = @DAB_Kod, DAB_Nazwa = @DAB_Nazwa, DAB_Dane = @DAB_Dane WHERE DAB_TypId = @DAB_TypId AND DAB_Kod = @DAB_Kod AND DAB_Opt IN (-1, @DAB_Opt) AND DAB_OptKod = -1")
-          : (System.Data.Common.DbCommand) conn.CreateCommand("CDN.DaneBinarne_Upd");
+          ? conn.CreateCommand("UPDATE CDN.DaneBinarne SET DAB_TypId = @DAB_TypId,DAB_Kod = @DAB_Kod, DAB_Nazwa = @DAB_Nazwa, DAB_Dane = @DAB_Dane WHERE DAB_TypId = @DAB_TypId AND DAB_Kod = @DAB_Kod AND DAB_Opt IN (-1, @DAB_Opt) AND DAB_OptKod = -1")
+          : conn.CreateCommand("CDN.DaneBinarne_Upd");
         cmd.CommandType = isPsql ? System.Data.CommandType.Text : System.Data.CommandType.StoredProcedure;
 
         cmd.AddParameter("@DAB_TypId", assemblyInDb.Type);
@@ -79,7 +79,7 @@ namespace Dalnerix.LORDAVEL.Internet.WS.Common.Infrastructure
       {
         var dt = new System.Data.DataTable();
 
-        var cmd = (System.Data.Common.DbCommand) Properties.Connection.CreateCommand(SELECT_GETASSEMBLY_PARAMETERIZED);
+        var cmd = Properties.Connection.CreateCommand(SELECT_GETASSEMBLY_PARAMETERIZED);
         cmd.AddParameter("@DAB_TypId", type);
         // A null name is sent as an empty string, since a null parameter value would not compare
         // equal to any DAB_Kod.
