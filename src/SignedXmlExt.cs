@@ -85,7 +85,7 @@ namespace Dalnerix.LORDAVEL.Internet
             // Digests must be computed first: the signed-info block embeds them, and the
             // #document digest also fills _DocumentObject, which BuildXml appends.
             this.ComputeReferenceDigests();
-            SignatureDescription signatureDescription = (SignatureDescription)CryptoConfig.CreateFromName("http://www.w3.org/2000/09/xmldsig#rsa-sha1");
+            SignatureDescription signatureDescription = (SignatureDescription)CryptoConfig.CreateFromName(XmlDsigRSASHA1Url);
             this.BuildSignedInfoTag();
 
             AsymmetricSignatureFormatter asymmetricSignatureFormatter = null;
@@ -209,7 +209,7 @@ namespace Dalnerix.LORDAVEL.Internet
         private Stream GetC14NDigest()
         {
             // Returns null if CryptoConfig cannot create this transform.
-            Transform canonicalizationMethodObject = (Transform)CryptoConfig.CreateFromName("http://www.w3.org/2000/09/xmldsig#enveloped-signature");
+            Transform canonicalizationMethodObject = (Transform)CryptoConfig.CreateFromName(SignedXml.XmlDsigEnvelopedSignatureTransformUrl);
 
             if (canonicalizationMethodObject == null)
                 return null;
